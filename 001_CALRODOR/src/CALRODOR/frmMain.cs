@@ -1168,20 +1168,20 @@ namespace CALRODOR
                     break;
                 case "LWin":
                 case "RWin":
-                    if (this.AppSettings.WinKeyShow == WinKeyShowType.Enabled)
+                    if (this.AppSettings.WinKeyShow == OnOff.On)
                     {
                         this.WinKeyUpDown = true;
                     }
                     break;
                 case "Space":
-                    if ((LWin || RWin) && this.AppSettings.WinSpaceKey == WinSpaceKeyType.Enabled)
+                    if ((LWin || RWin) && this.AppSettings.WinSpaceKey == OnOff.On)
                     {
                         e.Handled = true;
                         this.AppBarShow();
                     }
                     break;
                 case "Tab":
-                    if ((LWin || RWin) && this.AppSettings.WinTabKey == WinTabKeyType.Enabled)
+                    if ((LWin || RWin) && this.AppSettings.WinTabKey == OnOff.On)
                     {
                         this.InAppSwitch = true;
                         this.WinTabPressed = true;
@@ -1194,7 +1194,7 @@ namespace CALRODOR
                 case "Left":
                     if ((LWin || RWin))
                     {
-                        if (this.AppSettings.WinArrowKey == WinArrowKeyType.Enabled)
+                        if (this.AppSettings.WinArrowKey == OnOff.On)
                         {
                             this.InAppSwitch = true;
                             this.WinTabPressed = true;
@@ -1216,7 +1216,7 @@ namespace CALRODOR
                 case "Right":
                     if ((LWin || RWin))
                     {
-                        if (this.AppSettings.WinArrowKey == WinArrowKeyType.Enabled)
+                        if (this.AppSettings.WinArrowKey == OnOff.On)
                         {
                             this.InAppSwitch = true;
                             this.WinTabPressed = true;
@@ -1243,7 +1243,7 @@ namespace CALRODOR
                 case "D7":
                 case "D8":
                 case "D9":
-                    if ((LWin || RWin) && this.AppSettings.WinNumKey == WinNumKeyType.Enabled)
+                    if ((LWin || RWin) && this.AppSettings.WinNumKey == OnOff.On)
                     {
                         // "D3" becomes index 2. "D0" becomes -1, which
                         // AppBarShowTabWindowAlignLeft treats as the desktop origin. Win+9 with

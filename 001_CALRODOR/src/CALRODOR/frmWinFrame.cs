@@ -285,7 +285,7 @@ namespace CALRODOR
             // there are no borders to drag or resize and every click reaches the
             // MouseDown/MouseMove/MouseUp relays. Such messages skip both the default processing
             // and the appbar.
-            if (msg1 == (int)WinAPI.WMessages.WM_NCHITTEST)
+            if (msg1 == (int)Messages.WM_NCHITTEST)
             {
                 msg.Result = (IntPtr)1; // HTCLIENT
                 SkipDefProc = true;

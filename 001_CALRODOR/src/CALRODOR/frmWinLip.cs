@@ -21,7 +21,7 @@ namespace CALRODOR {
             }
         }
         private void frmWinLip_MouseMove(object sender, MouseEventArgs e) {
-            _frmAppBar.g_aBar.BarSlideSetMode(BarSlide.compactLeft);
+            _frmAppBar.g_aBar.BarSlideSetMode((int)Messages.WM_MOUSEMOVE);
         }
         /// <summary>
         /// Default processing runs first, then the app bar sees the same message. g_aBar stays null

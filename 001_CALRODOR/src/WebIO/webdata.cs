@@ -6,6 +6,8 @@ using System.Threading;
 
 namespace WebIO
 {
+    delegate void BytesDownloadedEventHandler(ByteArgs e);
+
     class ByteArgs : System.EventArgs
     {
         int _downloaded;

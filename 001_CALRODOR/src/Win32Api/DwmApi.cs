@@ -618,7 +618,7 @@ namespace Win32Api
                 WinAPI.SetWindowPos(hWnd,(int)RC.left, (int)RC.top, (int)RC.width, (int)RC.height, (uint)(SetWindowPosFlags.SWP_NOSIZE | SetWindowPosFlags.SWP_NOZORDER
                     | SetWindowPosFlags.SWP_NOREDRAW | SetWindowPosFlags.SWP_NOACTIVATE | SetWindowPosFlags.SWP_SHOWWINDOW
                     | SetWindowPosFlags.SWP_NOOWNERZORDER | SetWindowPosFlags.SWP_NOSENDCHANGING));
-                WinAPI.SendMessage(hWnd, (uint)Msgs.WM_PAINT, 0, 0);	// Send a paint message, because we make it invisible. We don't paint when invisible!
+                WinAPI.SendMessage(hWnd, (uint)Messages.WM_PAINT, 0, 0);	// Send a paint message, because we make it invisible. We don't paint when invisible!
                 wi.cbSize = WINDOWINFO.GetSize();
                 WinAPI.GetWindowInfo(hWnd, ref wi);
                 // Only child windows (non-zero parent) with a sunken client edge are detached.

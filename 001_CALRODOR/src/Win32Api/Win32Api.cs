@@ -1,7 +1,6 @@
 using System;
 
 using System.Runtime.InteropServices;
-using VBA;
 using CALRODOR;
 using Win32Api;
 
