@@ -510,7 +510,10 @@ static int is_topmost(Window t)
     Atom type, *atoms = NULL, above = XInternAtom(dpy, "_NET_WM_STATE_ABOVE", False);
     int format, found = 0;
     unsigned long n = 0, after;
+    XWindowAttributes a;
     if (r && r->topmost) return r->topmost > 0;
+    /* Menus and tips are the override-redirect windows; Windows keeps them topmost. */
+    if (XGetWindowAttributes(dpy, t, &a) && a.override_redirect) return 1;
     if (XGetWindowProperty(dpy, t, XInternAtom(dpy, "_NET_WM_STATE", False), 0, 32, False, XA_ATOM, &type, &format,
                            &n, &after, (unsigned char **)&atoms) == Success && atoms) {
         for (unsigned long i = 0; i < n; i++) found |= atoms[i] == above;
