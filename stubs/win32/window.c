@@ -537,15 +537,6 @@ void keep_topmost(void)
 }
 
 /* ---- focus and activation ---- */
-static Window under_pointer(void)
-{
-    Window r, child;
-    int rx, ry, wx, wy;
-    unsigned int mask;
-    if (XQueryPointer(dpy, root, &r, &child, &rx, &ry, &wx, &wy, &mask)) return child;
-    return 0;
-}
-
 HWND GetForegroundWindow(void)
 {
     Window f;
@@ -553,9 +544,9 @@ HWND GetForegroundWindow(void)
     HWND h = 0;
     if (!x_enter()) return 0;
     input_pump();
+    /* Until a window is activated the focus follows the pointer: no window is in front then. */
     XGetInputFocus(dpy, &f, &revert);
-    if (f == PointerRoot || f == None) f = under_pointer();
-    if (f) h = report(top_of(f));
+    if (f != PointerRoot && f != None) h = report(top_of(f));
     x_leave();
     return h;
 }

@@ -178,14 +178,16 @@ namespace CALRODOR
 
     class clsRegistry
     {
-        private RegistryKey key;
+        // Opened again for each read and write: under Mono, closing any handle of a key makes
+        // every other open handle of it unusable, and SettingsGrid closes its own.
+        private RegistryKey key
+        {
+            get { return Application.UserAppDataRegistry; }
+        }
 
         public // Constructor initializes private member.
             clsRegistry()
         {
-            // Add a new subsection under the key that points to the latest
-            // version of the assembly.
-            key = Application.UserAppDataRegistry;
         }
 
         public // Registry Get and Set procedures

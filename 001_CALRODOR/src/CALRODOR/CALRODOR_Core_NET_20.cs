@@ -126,6 +126,7 @@ namespace CALRODOR
       {
         _InstallDate = DateTime.Now.Ticks.ToString();
         MakeHideFiles();
+        _DaysLeft = _DaysInTrial;
         return (_DaysInTrial);
       }
       if (f.Exists == true && fa.Exists == true)

@@ -233,6 +233,8 @@ namespace CALRODOR
                     AskDWNOnCheck();
                     GU.PtrHOG();
                     InitializeComponent();
+                    // Created again now that propOptions exists, so Reset can refresh the grid.
+                    AppSettings = new SettingsGrid(propOptions, this);
                     g_BackColor = this.BackColor;
                     // The width is the full screen bounds, but the height is the working area,
                     // which excludes the taskbar.

@@ -1,0 +1,11 @@
+#!/usr/bin/env bash
+# Builds the program, its stand-ins and the tests, then runs the tests under Mono on a new Xvfb
+# display, as a fresh user (a new HOME with only its profile folders: no trial files, no settings).
+set -e
+cd "$(dirname "$0")/.."
+dotnet build tests/CALRODOR.Tests/CALRODOR.Tests.csproj -nologo -v:q
+console="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48" -name xunit.console.exe | head -n 1)"
+export HOME="$(mktemp -d)"
+mkdir -p "$HOME/.config" "$HOME/.local/share"
+export MONO_IOMAP=all MONO_MWF_SCALING=disable MONO_WINFORMS_XIM_STYLE=disabled
+xvfb-run -a -s "-screen 0 1280x800x24" mono "$console" tests/CALRODOR.Tests/bin/CALRODOR.Tests.dll -parallel none -noshadow -appdomains denied -verbose "$@"
