@@ -264,27 +264,24 @@ BOOL EnumChildWindows(HWND parent, ENUMPROC cb, intptr_t lp)
     return enum_list(all, n, cb, lp);
 }
 
-static int copy_out(char *s, char *buf, int max)
+/* Copies a top-level's name or class into the caller's buffer (empty when h is no window). */
+static int copy_out(HWND h, char *(*get)(Window), char *buf, int max)
 {
-    int len = (int)strlen(s);
-    if (max <= 0 || !buf) { free(s); return 0; }
+    int len = 0;
+    if (!buf || max <= 0 || !x_enter()) return 0;
+    Window t = top_of(h);
+    char *s = t ? get(t) : strdup("");
+    len = (int)strlen(s);
     if (len >= max) len = max - 1;
     memcpy(buf, s, len);
     buf[len] = 0;
     free(s);
+    x_leave();
     return len;
 }
 
-int GetWindowText(HWND h, char *buf, int max)
-{
-    int n = 0;
-    if (!x_enter()) return 0;
-    Window t = top_of(h);
-    if (t) n = copy_out(window_name(t), buf, max);
-    else if (buf && max > 0) buf[0] = 0;
-    x_leave();
-    return n;
-}
+int GetWindowText(HWND h, char *buf, int max) { return copy_out(h, window_name, buf, max); }
+int GetClassName(HWND h, char *buf, int max) { return copy_out(h, class_name, buf, max); }
 
 int GetWindowTextLength(HWND h)
 {
@@ -292,17 +289,6 @@ int GetWindowTextLength(HWND h)
     if (!x_enter()) return 0;
     Window t = top_of(h);
     if (t) { char *s = window_name(t); n = (int)strlen(s); free(s); }
-    x_leave();
-    return n;
-}
-
-int GetClassName(HWND h, char *buf, int max)
-{
-    int n = 0;
-    if (!x_enter()) return 0;
-    Window t = top_of(h);
-    if (t) n = copy_out(class_name(t), buf, max);
-    else if (buf && max > 0) buf[0] = 0;
     x_leave();
     return n;
 }
