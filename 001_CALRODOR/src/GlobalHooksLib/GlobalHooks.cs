@@ -177,14 +177,15 @@ namespace GlobalHooksLib
 		private const int WH_CBT = 5;
 		private const int WH_SHELL = 10;
 
-		private IntPtr _handle;
 		public Hook CallWndProcLL;
 		public Hook CBT;
 		public Hook Shell;
 
+		/// <summary>
+		/// handle is the form whose messages come to ProcessWindowMessage.
+		/// </summary>
 		public GlobalHooksExt(IntPtr handle)
 		{
-			_handle = handle;
 			CallWndProcLL = new Hook(WH_CALLWNDPROC, false, null);
 			CBT = new Hook(WH_CBT, false, null);
 			Shell = new Hook(WH_SHELL, false, null);
