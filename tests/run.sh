@@ -4,7 +4,8 @@
 set -e
 cd "$(dirname "$0")/.."
 dotnet build tests/CALRODOR.Tests/CALRODOR.Tests.csproj -nologo -v:q
-console="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48" -name xunit.console.exe | head -n 1)"
+packages="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')"
+console="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 export HOME="$(mktemp -d)"
 mkdir -p "$HOME/.config" "$HOME/.local/share"
 export MONO_IOMAP=all MONO_MWF_SCALING=disable MONO_WINFORMS_XIM_STYLE=disabled
