@@ -78,7 +78,7 @@ int x_error(void) { XSync(dpy, False); return last_error; }
 /* ---- what is known of each window beyond X: its style words and its show state ---- */
 typedef struct {
     Window w;
-    int style_set, exstyle_set, showcmd, topmost;
+    int style_set, exstyle_set, showcmd, topmost, framed;
     DWORD style, exstyle;
     RECT normal;
 } WinRec;
@@ -508,10 +508,34 @@ static int is_topmost(Window t)
     return found;
 }
 
+/* Windows draws the frame of a window; with no window manager X draws none, and Mono makes a
+ * form's X window only as big as its inside. A form that asks for a border and no title bar
+ * (_MOTIF_WM_HINTS) gets its frame as an X border: 4 pixels when it can be resized, else 1. */
+static void frame(Window t)
+{
+    WinRec *r = rec(t, 1);
+    Atom type;
+    int format;
+    unsigned long n = 0, after;
+    long *hints = NULL;
+    if (r->framed) return;
+    r->framed = 1;
+    if (XGetWindowProperty(dpy, t, XInternAtom(dpy, "_MOTIF_WM_HINTS", False), 0, 5, False, AnyPropertyType, &type,
+                           &format, &n, &after, (unsigned char **)&hints) == Success && hints) {
+        if (n >= 3 && (hints[0] & 2) && hints[2] == 2) {
+            XSetWindowBorder(dpy, t, 0xD4D0C8);
+            XSetWindowBorderWidth(dpy, t, (hints[0] & 1) && (hints[1] & 2) ? 4 : 1);
+        }
+        XFree(hints);
+    }
+}
+
 void keep_topmost(void)
 {
     Window *tops;
     int n = list_tops(&tops), normal_above = 0, need = 0;
+    for (int i = 0; i < n; i++)
+        if (is_mapped(tops[i])) frame(tops[i]);
     for (int i = 0; i < n && !need; i++)
         if (is_mapped(tops[i])) {
             if (!is_topmost(tops[i])) normal_above = 1;

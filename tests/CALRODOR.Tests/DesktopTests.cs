@@ -153,31 +153,22 @@ namespace CALRODOR.Tests
         public void MovingOverTheTabSlidesTheBarInWithRealThumbnailsAndAwayOut()
         {
             HideBar();
-            SettingsGrid settings = desk.Ui(() => desk.Main.AppSettings);
-            desk.Ui(() => settings.DockPosition = DockPosition.Bottom);
-            try
+            frmWinLip lip = desk.Ui(() => desk.Main.g_frmAppBar.frmWLip);
+            Assert.True(Desktop.WaitFor(() => desk.Ui(() => lip.Visible && lip.Top < 0)), "the tab is not at the top edge");
+            Rectangle tab = desk.Ui(() => lip.RectangleToScreen(lip.ClientRectangle));
+            Assert.True(Desktop.WaitFor(() =>
             {
-                frmWinLip lip = desk.Ui(() => desk.Main.g_frmAppBar.frmWLip);
-                Assert.True(Desktop.WaitFor(() => desk.Ui(() => lip.Visible && lip.Top > 700)), "the tab is not at the bottom edge");
-                Rectangle tab = desk.Ui(() => lip.RectangleToScreen(lip.ClientRectangle));
-                Assert.True(Desktop.WaitFor(() =>
-                {
-                    Desktop.Key("mousemove " + (tab.Left + 10 + DateTime.Now.Millisecond % 20) + " " + (799));
-                    return desk.Ui(() => desk.Main.g_frmAppBar.g_aBar.BarShowing && desk.Main.g_frmAppBar.Top < 800);
-                }), "the bar did not slide in");
-                IntPtr clock = new WindowManager().GetWindowHandle("xclock", false);
-                Assert.True(Desktop.WaitFor(() => desk.Ui(() => desk.Thumb(clock)?.Item3 != null)), "no thumbnail of xclock");
-                var bmp = new Bitmap(desk.Ui(() => (Image)desk.Thumb(clock).Item3.Clone()));
-                var colors = Enumerable.Range(0, bmp.Width).SelectMany(x => Enumerable.Range(0, bmp.Height).Select(y => bmp.GetPixel(x, y).ToArgb())).Distinct().Count();
-                Assert.True(colors > 1, "the thumbnail holds no pixels of the window");
+                Desktop.Key("mousemove " + (tab.Left + 10 + DateTime.Now.Millisecond % 20) + " 0");
+                return desk.Ui(() => desk.Main.g_frmAppBar.g_aBar.BarShowing && desk.Main.g_frmAppBar.Bottom > 0);
+            }), "the bar did not slide in");
+            IntPtr clock = new WindowManager().GetWindowHandle("xclock", false);
+            Assert.True(Desktop.WaitFor(() => desk.Ui(() => desk.Thumb(clock)?.Item3 != null)), "no thumbnail of xclock");
+            var bmp = new Bitmap(desk.Ui(() => (Image)desk.Thumb(clock).Item3.Clone()));
+            var colors = Enumerable.Range(0, bmp.Width).SelectMany(x => Enumerable.Range(0, bmp.Height).Select(y => bmp.GetPixel(x, y).ToArgb())).Distinct().Count();
+            Assert.True(colors > 1, "the thumbnail holds no pixels of the window");
 
-                Desktop.Key("mousemove 640 300");
-                Assert.True(Desktop.WaitFor(() => !desk.Ui(() => desk.Main.g_frmAppBar.g_aBar.BarShowing)), "the bar did not slide out");
-            }
-            finally
-            {
-                desk.Ui(() => settings.DockPosition = DockPosition.Top);
-            }
+            Desktop.Key("mousemove 640 500");
+            Assert.True(Desktop.WaitFor(() => !desk.Ui(() => desk.Main.g_frmAppBar.g_aBar.BarShowing)), "the bar did not slide out");
         }
 
         [Fact]
