@@ -10,7 +10,7 @@ if [ -z "$DISPLAY" ]; then
   Xvfb "$DISPLAY" -screen 0 1280x800x24 >/dev/null 2>&1 &
   sleep 1
 fi
-for app in xlogo xclock xeyes; do "$app" >/dev/null 2>&1 & done
+for app in xlogo xclock xeyes; do "$app" -geometry 500x400 >/dev/null 2>&1 & done
 python3 ../stubs/updates/server.py update-server 8765 >/dev/null 2>&1 &
 export http_proxy=http://127.0.0.1:8765
 # Backslash paths, Windows-sized forms, and no X input method (Mono's crashes on the Super key).

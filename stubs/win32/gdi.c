@@ -55,6 +55,9 @@ static BOOL draw_window(Window top, void *graphics, int dx, int dy, int sx, int 
         GdipDC_t release_dc = (GdipDC_t)gdip("GdipReleaseDC"), get_dc = (GdipDC_t)gdip("GdipGetDC");
         void *hdc = NULL;
         int busy = release_dc && release_dc(graphics, graphics) == 0;
+        /* X leaves the fourth byte 0, which libgdiplus reads as transparent whatever the format. */
+        for (int y = 0; y < h; y++)
+            for (int x = 0; x < w; x++) ((uint32_t *)(img->data + y * img->bytes_per_line))[x] |= 0xFF000000u;
         if (create(w, h, img->bytes_per_line, format, img->data, &bmp) == 0) {
             ok = draw(graphics, bmp, dx, dy, w, h) == 0;
             dispose(bmp);

@@ -164,8 +164,9 @@ namespace CALRODOR.Tests
             IntPtr clock = new WindowManager().GetWindowHandle("xclock", false);
             Assert.True(Desktop.WaitFor(() => desk.Ui(() => desk.Thumb(clock)?.Item3 != null)), "no thumbnail of xclock");
             var bmp = new Bitmap(desk.Ui(() => (Image)desk.Thumb(clock).Item3.Clone()));
-            var colors = Enumerable.Range(0, bmp.Width).SelectMany(x => Enumerable.Range(0, bmp.Height).Select(y => bmp.GetPixel(x, y).ToArgb())).Distinct().Count();
-            Assert.True(colors > 1, "the thumbnail holds no pixels of the window");
+            var pixels = Enumerable.Range(2, bmp.Width - 4).SelectMany(x => Enumerable.Range(2, bmp.Height - 4).Select(y => bmp.GetPixel(x, y))).ToList();
+            Assert.True(pixels.Select(c => c.ToArgb()).Distinct().Count() > 1, "the thumbnail holds no pixels of the window");
+            Assert.True(pixels.All(c => c.A == 255), "the thumbnail lets the bar show through the window's dark pixels");
 
             Desktop.Key("mousemove 640 500");
             Assert.True(Desktop.WaitFor(() => !desk.Ui(() => desk.Main.g_frmAppBar.g_aBar.BarShowing)), "the bar did not slide out");
