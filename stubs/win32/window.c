@@ -487,19 +487,20 @@ LONG SetWindowLong(HWND h, int index, LONG value)
     return old;
 }
 
-/* Windows keeps TOPMOST windows above the others. X has no such layer without a window manager,
- * so they are raised again once another window has come above one of them. A window is topmost
- * by SetWindowPos, or else by _NET_WM_STATE_ABOVE, which Mono sets for TopMost forms. */
-static int is_topmost(Window t)
+/* Windows keeps TOPMOST windows above the others, and open menus and tips above those. X has no
+ * such layers without a window manager, so a window is raised again once one of a lower layer has
+ * come above it. A window is topmost by SetWindowPos, or else by _NET_WM_STATE_ABOVE, which Mono
+ * sets for TopMost forms. The layer: 0 normal, 1 topmost, 2 menu or tip. */
+static int layer(Window t)
 {
     WinRec *r = rec(t, 0);
     Atom type, *atoms = NULL, above = XInternAtom(dpy, "_NET_WM_STATE_ABOVE", False);
     int format, found = 0;
     unsigned long n = 0, after;
     XWindowAttributes a;
+    /* Menus and tips are the override-redirect windows. */
+    if (XGetWindowAttributes(dpy, t, &a) && a.override_redirect) return 2;
     if (r && r->topmost) return r->topmost > 0;
-    /* Menus and tips are the override-redirect windows; Windows keeps them topmost. */
-    if (XGetWindowAttributes(dpy, t, &a) && a.override_redirect) return 1;
     if (XGetWindowProperty(dpy, t, XInternAtom(dpy, "_NET_WM_STATE", False), 0, 32, False, XA_ATOM, &type, &format,
                            &n, &after, (unsigned char **)&atoms) == Success && atoms) {
         for (unsigned long i = 0; i < n; i++) found |= atoms[i] == above;
@@ -533,16 +534,18 @@ static void frame(Window t)
 void keep_topmost(void)
 {
     Window *tops;
-    int n = list_tops(&tops), normal_above = 0, need = 0;
+    int n = list_tops(&tops), lowest_above = 2, need = 0;
     for (int i = 0; i < n; i++)
         if (is_mapped(tops[i])) frame(tops[i]);
     for (int i = 0; i < n && !need; i++)
         if (is_mapped(tops[i])) {
-            if (!is_topmost(tops[i])) normal_above = 1;
-            else if (normal_above) need = 1;
+            int l = layer(tops[i]);
+            if (l > lowest_above) need = 1;
+            else lowest_above = l;
         }
-    for (int i = n - 1; i >= 0 && need; i--)
-        if (is_mapped(tops[i]) && is_topmost(tops[i])) XRaiseWindow(dpy, tops[i]);
+    for (int l = 1; l <= 2 && need; l++)
+        for (int i = n - 1; i >= 0; i--)
+            if (is_mapped(tops[i]) && layer(tops[i]) == l) XRaiseWindow(dpy, tops[i]);
     free(tops);
 }
 
