@@ -32,6 +32,7 @@ int window_rect(Window top, RECT *r);
 
 /* Key and wheel transitions, handed to the low-level hooks on the thread that set them. */
 void input_pump(void);
+/* What a window manager would keep up: the frames of forms, and the layers of topmost windows. */
 void keep_topmost(void);
 
 #endif

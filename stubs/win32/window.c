@@ -536,10 +536,9 @@ void keep_topmost(void)
     Window *tops;
     int n = list_tops(&tops), lowest_above = 2, need = 0;
     for (int i = 0; i < n; i++)
-        if (is_mapped(tops[i])) frame(tops[i]);
-    for (int i = 0; i < n && !need; i++)
         if (is_mapped(tops[i])) {
             int l = layer(tops[i]);
+            frame(tops[i]);
             if (l > lowest_above) need = 1;
             else lowest_above = l;
         }
