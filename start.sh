@@ -10,6 +10,8 @@ if [ -z "$DISPLAY" ]; then
   Xvfb "$DISPLAY" -screen 0 1280x800x24 >/dev/null 2>&1 &
   sleep 1
 fi
+# The per-user profile that every Windows user has: the application-data folders and the Run key.
+mkdir -p "$HOME/.config" "$HOME/.local/share" "$HOME/.mono/registry/CurrentUser/software/microsoft/windows/currentversion/run"
 for app in xlogo xclock xeyes; do "$app" -geometry 500x400 >/dev/null 2>&1 & done
 python3 ../stubs/updates/server.py update-server 8765 >/dev/null 2>&1 &
 export http_proxy=http://127.0.0.1:8765

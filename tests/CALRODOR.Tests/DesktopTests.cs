@@ -107,7 +107,6 @@ namespace CALRODOR.Tests
         public void LoadOnWindowsStartWritesAndRemovesTheRunEntry()
         {
             const string run = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run";
-            Registry.CurrentUser.CreateSubKey(run).Close();
             SettingsGrid settings = desk.Ui(() => desk.Main.AppSettings);
             desk.Ui(() => settings.LoadOnStart = true);
             Assert.Equal(Application.ExecutablePath, Registry.CurrentUser.OpenSubKey(run).GetValue("CALRODOR Desktop"));
