@@ -1,6 +1,7 @@
 /* Stand-in for user32's window functions over the X display: CALRODOR enumerates, reads, moves,
  * shows, hides and activates the desktop's top-level windows through these. */
 #include <pthread.h>
+#include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <X11/Xatom.h>
@@ -175,7 +176,7 @@ static char *window_name(Window top)
     return name ? name : strdup("");
 }
 
-static char *class_name(Window top)
+static char *res_class(Window top)
 {
     XClassHint ch;
     char *c;
@@ -185,6 +186,27 @@ static char *class_name(Window top)
     XFree(ch.res_class);
     return c;
 }
+
+/* The tray host that start.sh starts stands for the taskbar's notification area: the top-level
+ * windows of the class of the one that owns _NET_SYSTEM_TRAY_S0 are the taskbar, Shell_TrayWnd,
+ * which the program leaves where it is, and which Windows keeps above the other windows. */
+static int is_tray(Window top)
+{
+    char sel[32], *c, *tray;
+    Window owner;
+    int found;
+    snprintf(sel, sizeof sel, "_NET_SYSTEM_TRAY_S%d", DefaultScreen(dpy));
+    owner = XGetSelectionOwner(dpy, XInternAtom(dpy, sel, False));
+    if (!owner) return 0;
+    c = res_class(top);
+    tray = res_class(owner);
+    found = *tray && !strcmp(c, tray);
+    free(c);
+    free(tray);
+    return found;
+}
+
+static char *class_name(Window top) { return is_tray(top) ? strdup("Shell_TrayWnd") : res_class(top); }
 
 static DWORD default_style(Window top, DWORD *exstyle)
 {
@@ -500,6 +522,7 @@ static int layer(Window t)
     XWindowAttributes a;
     /* Menus and tips are the override-redirect windows. */
     if (XGetWindowAttributes(dpy, t, &a) && a.override_redirect) return 2;
+    if (is_tray(t)) return 1;
     if (r && r->topmost) return r->topmost > 0;
     if (XGetWindowProperty(dpy, t, XInternAtom(dpy, "_NET_WM_STATE", False), 0, 32, False, XA_ATOM, &type, &format,
                            &n, &after, (unsigned char **)&atoms) == Success && atoms) {

@@ -43,16 +43,20 @@ namespace CALRODOR.Tests
     }
 
     /// <summary>
-    /// The program as a user starts it: xlogo, xclock and xeyes on the X desktop, then frmMain run
-    /// on a UI thread of its own, as Main runs it. The splash's OK is pressed once it is enabled
-    /// and message boxes are answered with Answer, their texts kept in Messages. It runs once;
-    /// the test that exits it runs last.
+    /// The program as a user starts it: the tray host, xlogo, xclock and xeyes on the X desktop,
+    /// then frmMain run on a UI thread of its own, as Main runs it. The splash's OK is pressed once
+    /// it is enabled and message boxes are answered with Answer, their texts kept in Messages. It
+    /// runs once; the test that exits it runs last.
     /// </summary>
     public sealed class Desktop : IDisposable
     {
         public const int ScreenWidth = 1280;
         public readonly List<string> Messages = new List<string>();
         public DialogResult Answer = DialogResult.OK;
+        /// <summary>
+        /// The tray host's window, which stands for the taskbar as in start.sh.
+        /// </summary>
+        public readonly IntPtr Tray;
         private readonly List<Process> apps = new List<Process>();
         private frmMain main;
         private Thread ui;
@@ -67,6 +71,7 @@ namespace CALRODOR.Tests
             {
                 Directory.Delete(programData, true);
             }
+            Tray = StartApp("wmsystemtray", null, "--non-wmaker -geometry -0-0");
             foreach (string app in new[] { "xlogo", "xclock", "xeyes" })
             {
                 StartApp(app);
@@ -108,8 +113,6 @@ namespace CALRODOR.Tests
                 created.Set();
                 Application.Run(started);
                 closer.Stop();
-                // As at a process exit, the tray form goes, and its icon with it.
-                started.fTray?.Dispose();
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;
@@ -218,16 +221,16 @@ namespace CALRODOR.Tests
         }
 
         /// <summary>
-        /// Starts an X program and waits for its window, found by title through the program's own
-        /// window manager.
+        /// Starts an X program and waits for its shown window, found by title through the program's
+        /// own window manager.
         /// </summary>
-        public IntPtr StartApp(string name, string title = null)
+        public IntPtr StartApp(string name, string title = null, string arguments = "")
         {
             var before = new WindowManager().GetWindowHandles(title ?? name, false).Where(h => h != IntPtr.Zero).ToList();
-            Process p = Process.Start(new ProcessStartInfo(name) { UseShellExecute = false });
+            Process p = Process.Start(new ProcessStartInfo(name, arguments) { UseShellExecute = false });
             apps.Add(p);
             IntPtr found = IntPtr.Zero;
-            Assert.True(WaitFor(() => (found = new WindowManager().GetWindowHandles(title ?? name, false).FirstOrDefault(h => h != IntPtr.Zero && !before.Contains(h))) != IntPtr.Zero), name + " did not show a window");
+            Assert.True(WaitFor(() => (found = new WindowManager().GetWindowHandles(title ?? name, false).FirstOrDefault(h => h != IntPtr.Zero && !before.Contains(h) && WinAPI.IsWindowVisible(h))) != IntPtr.Zero), name + " did not show a window");
             return found;
         }
 

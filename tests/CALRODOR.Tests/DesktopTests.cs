@@ -348,10 +348,15 @@ namespace CALRODOR.Tests
         public void ExitPutsEveryMovedWindowBackOnTheScreen()
         {
             WindowManager.WndInfo[] wnds = desk.Ui(() => desk.Arranged());
+            Rectangle tray = Desktop.Rect(desk.Tray);
             desk.Ui(() => desk.Main.g_frmAppBar.MoveWindows(-3000));
             Assert.Contains(wnds, w => Desktop.Rect(w.hWnd).Right <= 0 || Desktop.Rect(w.hWnd).Left >= Desktop.ScreenWidth);
+            Assert.Equal(tray, Desktop.Rect(desk.Tray));
             desk.Exit();
             Assert.All(wnds, w => Assert.InRange(Desktop.Rect(w.hWnd).Left, 0, Desktop.ScreenWidth - 1));
+            // The taskbar's tray stays where it is, and the icon leaves it.
+            Assert.Equal(tray, Desktop.Rect(desk.Tray));
+            Assert.True(desk.Main.fTray.IsDisposed);
         }
     }
 }

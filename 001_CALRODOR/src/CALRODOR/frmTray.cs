@@ -27,6 +27,8 @@ namespace CALRODOR {
             InitializeComponent();
             niTray.Icon = _frmMain.Icon;
             Text = frmMain.g_CALRODORSingleInstanceCaption;
+            // The icon leaves the notification area when the program ends.
+            _frmMain.FormClosed += delegate { Dispose(); };
         }
         /// <summary>
         /// The start balloon on the tray icon.
