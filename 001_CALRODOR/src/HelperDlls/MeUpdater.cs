@@ -69,9 +69,10 @@ namespace HelperDlls
                                 string[] fileInfo;
 
                                 fileInfo = line.Split(fileSep);
-                                // Is it already in our manifest?
+                                // Is it already in our manifest? There each entry starts a line with its name
+                                // and a pipe.
                                 //
-                                if (!localFile.Contains(fileInfo[0]))
+                                if (!(CHAR_CR + localFile).Contains(CHAR_CR + fileInfo[0] + CHAR_PIPE))
                                 {
                                     didGetOne = false;
 
@@ -140,7 +141,7 @@ namespace HelperDlls
                 Type proc = clsLibAssy.GetType(className);
                 // Instance our procLib class
                 object clsLibModule = Activator.CreateInstance(proc);
-                MethodInfo[] methods = proc.GetMethods();
+                MethodInfo[] methods = proc.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
                 showRet = (bool)methods[0].Invoke(clsLibModule, new object[] { magicNumber });
             }
             catch
@@ -160,7 +161,7 @@ namespace HelperDlls
                 Type proc = clsLibAssy.GetType(className);
                 // Instance our procLib class
                 object clsLibModule = Activator.CreateInstance(proc);
-                MethodInfo[] methods = proc.GetMethods();
+                MethodInfo[] methods = proc.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
                 showRet = (bool)methods[0].Invoke(clsLibModule, new object[] { magicNumber });
             }
             catch

@@ -75,7 +75,7 @@ namespace HelperDlls
                 Type proc = clsLibAssy.GetType(className);
                 // Instance our procLib class
                 object clsLibModule = Activator.CreateInstance(proc);
-                MethodInfo[] methods = proc.GetMethods();
+                MethodInfo[] methods = proc.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
                 showRet = (bool)methods[0].Invoke(clsLibModule, new object[] { dparams });
             }
             catch

@@ -48,11 +48,13 @@ namespace WebIO
                     Stream responseStream = response.GetResponseStream();
                     StreamReader myreader = new StreamReader(responseStream);
                     xmlresult = myreader.ReadToEnd();
+                    myreader.Close();
                 } else {
                     xmlresult = "ERROR";
                 }
-                
-            } catch {
+                response.Close();
+            } catch (Exception ex) {
+                ErrorMessage = ex.Message;
                 xmlresult = "ERROR";
             }
             return xmlresult;
@@ -93,6 +95,9 @@ namespace WebIO
                 res = mem.ToArray();
                 stream.Close();
                 mem.Close();
+                if (Abort) {
+                    return ("");
+                }
                 return System.Text.Encoding.Default.GetString(res);
             }
             catch (Exception ex) {
@@ -107,6 +112,11 @@ namespace WebIO
             try
             {
                 Byte[] res = new Byte[0];
+                // The name comes from the server: a name that leads out of targetFolder is refused.
+                string target = Path.GetFullPath(targetFolder + file.Replace('\\', Path.DirectorySeparatorChar));
+                if (!target.StartsWith(Path.GetFullPath(targetFolder))) {
+                    return false;
+                }
 
                 WebRequest req = WebRequest.Create(URL + file);
                 WebResponse response = req.GetResponse();
@@ -141,7 +151,7 @@ namespace WebIO
                     {
                         mem.Write(buf, 0, size);
                         System.Windows.Forms.Application.DoEvents();
-                        bytes.downloaded = size;
+                        bytes.downloaded += size;
                         bytes.total = total;
                         if (bytesDownloaded != null) {
                             bytesDownloaded(bytes); 
@@ -153,7 +163,7 @@ namespace WebIO
                 mem.Close();
                 if (!Abort) {
                     Sleep(100);
-                    FileStream outfile = new FileStream(targetFolder+file, FileMode.Create);
+                    FileStream outfile = new FileStream(target, FileMode.Create);
                     outfile.Write(res, 0, res.Length);
                     outfile.Close();
                     return true;
