@@ -527,8 +527,8 @@ namespace CALRODORManagerLib
         /// Arranges every arrangeable window left to right at full working-area height, in
         /// virtual-desktop coordinates offset by g_desktopLeft. Does nothing when
         /// ArrangeAlignAndDisplay is false or a call is already running. The outer loop runs again
-        /// after any window refused its position, so the next pass re-enumerates and a window the
-        /// user chose to exclude drops out.
+        /// after a window refused its position and the user chose to exclude it, so the next pass
+        /// re-enumerates and that window drops out.
         /// </summary>
         public void ArrangeAlignAndDisplayWindows(IntPtr InserBefore, int LeftStartPosition = 0, bool Shift = true)
         {
@@ -645,16 +645,17 @@ namespace CALRODORManagerLib
                                         ExcludeFromArrangeWindowAdd(cCaption, cClass, false);
                                         if (WindowExcluded != null)
                                             WindowExcluded.Invoke(this, cCaption, cClass);
+                                        // The remaining windows are not positioned on this pass;
+                                        // the whole arrange starts again from a fresh enumeration.
+                                        // A window the user keeps stays where it is.
+                                        restartArrange = true;
+                                        break;
                                     }
-                                    // The remaining windows are not positioned on this pass; the
-                                    // whole arrange starts again from a fresh enumeration.
-                                    restartArrange = true;
-                                    break;
                                 }
                             }
+                            SetWndLock(false);
                             if (!restartArrange)
                             {
-                                SetWndLock(false);
                                 ArrangeFloatDialogsToTop();
                             }
                         }
@@ -1424,6 +1425,7 @@ namespace CALRODORManagerLib
                     ((Bitmap)pd_Img).MakeTransparent(Color.Black);
                     g.DrawImage(pd_Img, new System.Drawing.Point(0, 0));
                     g.Dispose();
+                    pd_Img.Dispose();
                 }
 
                 // The scRect part of the combined capture is scaled into a dcRect-sized bitmap.
@@ -1438,6 +1440,10 @@ namespace CALRODORManagerLib
                 g.Dispose();
 
                 Application.DoEvents();
+                if (ProgmanDesktopImageL != null)
+                {
+                    ProgmanDesktopImageL.Dispose();
+                }
                 ProgmanDesktopImageL = wd_Img;
                 ProgmanDesktopImageT = retImg;
             }
@@ -1524,7 +1530,7 @@ namespace CALRODORManagerLib
         {
             IntPtr hwndTry;
             IntPtr hwndWalk = Win32Api.WinAPI.GetAncestor(hwnd, GA_ROOTOWNER);
-            while ((IntPtr)(hwndTry = Win32Api.WinAPI.GetLastActivePopup(hwndWalk)) != hwndTry)
+            while ((IntPtr)(hwndTry = Win32Api.WinAPI.GetLastActivePopup(hwndWalk)) != hwndWalk)
             {
                 if (Win32Api.WinAPI.IsWindowVisible(hwndTry)) break;
                 hwndWalk = hwndTry;
@@ -1725,8 +1731,8 @@ namespace CALRODORManagerLib
                     {
                         if (f.topMost)
                         {
-                            Win32Api.WinAPI.BringWindowToFront(f.hWnd);
-                            Win32Api.WinAPI.MakeWindowTopMost(f.hWnd, true);
+                            Win32Api.WinAPI.BringWindowToFront(hWnd);
+                            Win32Api.WinAPI.MakeWindowTopMost(hWnd, true);
                         }
                         return true;
                     }
@@ -2010,7 +2016,7 @@ namespace CALRODORManagerLib
                 {
                     top = offset;
                 }
-                Win32Api.WinAPI.SetWindowPos(Wnds[i].hWnd, top, left, Wnds[i].width, Wnds[i].height, SWP_NOREDRAW | SWP_NOACTIVATE);
+                Win32Api.WinAPI.SetWindowPos(Wnds[i].hWnd, left, top, Wnds[i].width, Wnds[i].height, SWP_NOREDRAW | SWP_NOACTIVATE);
             }
             Win32Api.WinAPI.CascadeWindows(IntPtr.Zero);
         }

@@ -438,10 +438,12 @@ namespace Win32Api
         public static Image CapturePrintWindow(IntPtr hWnd, RECT DrawRC, RECT SrcRC)
         {
             Rectangle visRec = Rectangle.Empty;
-            using (Graphics gWindow = Graphics.FromHdc(WinAPI.GetWindowDC(hWnd)))
+            IntPtr hdcWindow = WinAPI.GetWindowDC(hWnd);
+            using (Graphics gWindow = Graphics.FromHdc(hdcWindow))
             {
                 visRec = Rectangle.Round(gWindow.VisibleClipBounds);
             }
+            WinAPI.ReleaseDC(hWnd, hdcWindow);
             // The buffer size comes from the window DC's visible clip bounds. An empty area makes
             // the Bitmap constructor throw ArgumentException.
             Bitmap bmpVis = new Bitmap(visRec.Width, visRec.Height);
@@ -454,6 +456,7 @@ namespace Win32Api
             finally
             {
                 gVis.ReleaseHdc(hdcBitmap);
+                gVis.Dispose();
             }
             var bmpRet = new Bitmap(DrawRC.width, DrawRC.height);
             gVis = Graphics.FromImage(bmpRet);
@@ -463,16 +466,20 @@ namespace Win32Api
             // left and top are not used.
             Rectangle srcSrcRec = new Rectangle(SrcRC.left, SrcRC.top, SrcRC.width, SrcRC.height);
             gVis.DrawImage(bmpVis, srcDrawRec, srcSrcRec, GraphicsUnit.Pixel);
+            gVis.Dispose();
+            bmpVis.Dispose();
             return bmpRet;
         }
         //--------------------------------------------------------------------------------------------
         public static Image CapturePrintWindow(IntPtr hWnd, RECT DrawRC)
         {
             Rectangle visRec = Rectangle.Empty;
-            using (var gWindow = System.Drawing.Graphics.FromHdc(WinAPI.GetWindowDC(hWnd)))
+            IntPtr hdcWindow = WinAPI.GetWindowDC(hWnd);
+            using (var gWindow = System.Drawing.Graphics.FromHdc(hdcWindow))
             {
                 visRec = System.Drawing.Rectangle.Round(gWindow.VisibleClipBounds);
             }
+            WinAPI.ReleaseDC(hWnd, hdcWindow);
             System.Drawing.Bitmap bmpVis = new System.Drawing.Bitmap(visRec.Width, visRec.Height);
             System.Drawing.Graphics gVis = System.Drawing.Graphics.FromImage(bmpVis);
             IntPtr hdcBitmap = gVis.GetHdc();
@@ -483,22 +490,27 @@ namespace Win32Api
             finally
             {
                 gVis.ReleaseHdc(hdcBitmap);
+                gVis.Dispose();
             }
             var bmpRet = new System.Drawing.Bitmap(DrawRC.width, DrawRC.height);
             gVis = System.Drawing.Graphics.FromImage(bmpRet);
             gVis.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             // The whole print is scaled to DrawRC's width and height.
             gVis.DrawImage(bmpVis, 0, 0, DrawRC.width, DrawRC.height);
+            gVis.Dispose();
+            bmpVis.Dispose();
             return bmpRet;
         }
         //--------------------------------------------------------------------------------------------
         public static Image CapturePrintWindow(IntPtr hWnd)
         {
             Rectangle visRec = Rectangle.Empty;
-            using (var gWindow = System.Drawing.Graphics.FromHdc(WinAPI.GetWindowDC(hWnd)))
+            IntPtr hdcWindow = WinAPI.GetWindowDC(hWnd);
+            using (var gWindow = System.Drawing.Graphics.FromHdc(hdcWindow))
             {
                 visRec = System.Drawing.Rectangle.Round(gWindow.VisibleClipBounds);
             }
+            WinAPI.ReleaseDC(hWnd, hdcWindow);
             System.Drawing.Bitmap bmpVis = new System.Drawing.Bitmap(visRec.Width, visRec.Height);
             System.Drawing.Graphics gVis = System.Drawing.Graphics.FromImage(bmpVis);
             var hdcBitmap = gVis.GetHdc();
@@ -509,6 +521,7 @@ namespace Win32Api
             finally
             {
                 gVis.ReleaseHdc(hdcBitmap);
+                gVis.Dispose();
             }
             // Returned at print size, unscaled.
             return bmpVis;
@@ -572,6 +585,8 @@ namespace Win32Api
                 // transparent, and Format32bppArgb keeps that alpha.
                 gfxBmp.Clear(Color.Transparent);
             }
+            region.ReleaseHrgn(hRgn);
+            region.Dispose();
 
             gfxBmp.Dispose();
             return bmp;
@@ -664,6 +679,7 @@ namespace Win32Api
                     uHDC = destGraphics.GetHdc();
                     WinAPI.PrintWindow(hWnd, uHDC, 0);
                     destGraphics.ReleaseHdc();
+                    destGraphics.Dispose();
                     // SrcRC selects part of the full print in window pixels, which is scaled to
                     // DrawRC's width and height. DrawRC's left and top are not used.
                     bitmapRC = new Bitmap(DrawRC.width, DrawRC.height);
@@ -673,6 +689,7 @@ namespace Win32Api
                     srcRecr = new Rectangle(SrcRC.left, SrcRC.top, SrcRC.width, SrcRC.height);
                     destGraphics.DrawImage(bitmap, destRect, srcRecr, GraphicsUnit.Pixel);
                     destGraphics.Dispose();
+                    bitmap.Dispose();
                 }
                 catch
                 {
@@ -696,9 +713,11 @@ namespace Win32Api
                     }
                     WinAPI.MoveWindow(hWnd, left, top, (int)RC.width, (int)RC.height, true);
                 }
-                // thumbRect was read before anything changed. SWP_NOSIZE means only its left and
-                // top apply.
-                WinAPI.SetWindowPos(hWnd, (int)thumbRect.left, (int)thumbRect.top, (int)thumbRect.width, (int)thumbRect.height,
+                // thumbRect was read before anything changed, in screen coordinates; a child window
+                // takes its parent's client coordinates. SWP_NOSIZE means only its left and top apply.
+                POINT origin = new POINT(thumbRect.left, thumbRect.top);
+                WinAPI.ScreenToClient(WinAPI.GetAncestor(hWnd, 1), ref origin);
+                WinAPI.SetWindowPos(hWnd, origin.X, origin.Y, (int)thumbRect.width, (int)thumbRect.height,
                     (uint)(SetWindowPosFlags.SWP_NOSIZE | SetWindowPosFlags.SWP_NOZORDER | SetWindowPosFlags.SWP_NOREDRAW | SetWindowPosFlags.SWP_NOACTIVATE
                     | SetWindowPosFlags.SWP_SHOWWINDOW | SetWindowPosFlags.SWP_NOOWNERZORDER | SetWindowPosFlags.SWP_NOSENDCHANGING));
                 // Writing the old style back also drops WS_EX_LAYERED unless the window had it
