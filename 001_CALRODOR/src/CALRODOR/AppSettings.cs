@@ -80,6 +80,7 @@ namespace CALRODOR
                 if (SettingsKey != null)
                 {
                     MaxItems = (int)SettingsKey.GetValue("Max");
+                    SettingsKey.Close();
                 }
                 keyNameArr = MRUKey.GetValueNames();
                 foreach (string keyName in keyNameArr)
@@ -108,6 +109,7 @@ namespace CALRODOR
             RegistryKey SettingsKey;
             SettingsKey = MRUKey.CreateSubKey("Settings");
             SettingsKey.SetValue("Max", MaxItems);
+            SettingsKey.Close();
             int i = 0;
             foreach (string Item in Items)
             {

@@ -204,7 +204,7 @@ namespace CALRODOR
 		 
 		[DescriptionAttribute("Docking postion of the appbar on the desktop. You can dock it on the top or bottom of the desktop screen.")]
 		[CategoryAttribute("Appbar Behavior"),
-		DisplayName("Appbar Dock Position"),TypeConverter(typeof(DockPosition)),
+		DisplayName("Appbar Dock Position"),TypeConverter(typeof(DockPositionConverter)),
 		BrowsableAttribute(true),ReadOnlyAttribute(false)]
 		public DockPosition DockPosition
 		{
@@ -262,7 +262,7 @@ namespace CALRODOR
 		 
 		[DescriptionAttribute("The size (height) of the appbar on the desktop.")]
 		[CategoryAttribute("Appbar Behavior"),
-		DisplayName("Appbar Size"),TypeConverter(typeof(AppBarSize)),
+		DisplayName("Appbar Size"),TypeConverter(typeof(AppBarSizeConverter)),
 		BrowsableAttribute(true),ReadOnlyAttribute(false)]
 		public AppBarSize ABarSize
 		{
@@ -284,7 +284,7 @@ namespace CALRODOR
 		 
 		[DescriptionAttribute("Display tool tips.")]
 		[CategoryAttribute("Appbar Behavior"),
-		DisplayName("TootlTips"),TypeConverter(typeof(OnOff)),
+		DisplayName("TootlTips"),TypeConverter(typeof(OnOffConverter)),
 		BrowsableAttribute(true),ReadOnlyAttribute(false)]
 		public OnOff TootlTips
 		{
@@ -306,7 +306,7 @@ namespace CALRODOR
 		 
 		[DescriptionAttribute("Automatically align resizeable windows when they are opened and keep them aligned.")]
 		[CategoryAttribute("Appbar Behavior"),
-		DisplayName("Auto Align Windows"),TypeConverter(typeof(OnOff)),
+		DisplayName("Auto Align Windows"),TypeConverter(typeof(OnOffConverter)),
 		BrowsableAttribute(true),ReadOnlyAttribute(false)]
 		public OnOff AutoAlign
 		{
@@ -351,6 +351,7 @@ namespace CALRODOR
 					// executable path.
 					rk.DeleteValue("CALRODOR Desktop", false);
 					if (value) rk.SetValue("CALRODOR Desktop", Application.ExecutablePath.ToString());
+					rk.Close();
 				}
 				catch
 				{};
@@ -365,7 +366,7 @@ namespace CALRODOR
 		 
 		[DescriptionAttribute("Shows the appbar when you press and then release the Windows key.")]
 		[CategoryAttribute("Hot Keys"),
-		DisplayName("Windows Key"),TypeConverter(typeof(OnOff)),
+		DisplayName("Windows Key"),TypeConverter(typeof(OnOffConverter)),
 		BrowsableAttribute(true),ReadOnlyAttribute(false)]
 		public OnOff WinKeyShow
 		{
@@ -387,7 +388,7 @@ namespace CALRODOR
 		 
 		[DescriptionAttribute("Used to move to left or right between apps on the appbar.")]
 		[CategoryAttribute("Hot Keys"),
-		DisplayName("Windows-Arrow Keys"),TypeConverter(typeof(OnOff)),
+		DisplayName("Windows-Arrow Keys"),TypeConverter(typeof(OnOffConverter)),
 		BrowsableAttribute(true),ReadOnlyAttribute(false)]
 		public OnOff WinArrowKey
 		{
@@ -408,7 +409,7 @@ namespace CALRODOR
 
 		 
 		[DescriptionAttribute("Used to cycle between apps on the appbar.")]
-		[CategoryAttribute("Hot Keys"),DisplayName("Win-Tab Key"),TypeConverter(typeof(OnOff)),
+		[CategoryAttribute("Hot Keys"),DisplayName("Win-Tab Key"),TypeConverter(typeof(OnOffConverter)),
 		BrowsableAttribute(true),ReadOnlyAttribute(false)]
 		public OnOff WinTabKey
 		{
@@ -430,7 +431,7 @@ namespace CALRODOR
 		 
 		[DescriptionAttribute("Used to show the appbar.")]
 		[CategoryAttribute("Hot Keys"),
-		DisplayName("Win-Space Key"),TypeConverter(typeof(OnOff)),
+		DisplayName("Win-Space Key"),TypeConverter(typeof(OnOffConverter)),
 		BrowsableAttribute(true),ReadOnlyAttribute(false)]
 		public OnOff WinSpaceKey
 		{
@@ -452,7 +453,7 @@ namespace CALRODOR
 		 
 		[DescriptionAttribute("Used to activate and set focus windows on the appbar. e.g. If you press the Windows key and the 1 key, the first window on the appbar will activate. ")]
 		[CategoryAttribute("Hot Keys"),
-		DisplayName("Win-Num Keys"),TypeConverter(typeof(OnOff)),
+		DisplayName("Win-Num Keys"),TypeConverter(typeof(OnOffConverter)),
 		BrowsableAttribute(true),ReadOnlyAttribute(false)]
 		public OnOff WinNumKey
 		{
@@ -475,7 +476,7 @@ namespace CALRODOR
 		 
 		[DescriptionAttribute("Automatically scroll the appbar contents when the mouse is on the left or right edge of the appbar window.")]
 		[CategoryAttribute("Scrolling"),
-		DisplayName("Auto Scroll"),TypeConverter(typeof(OnOff)),
+		DisplayName("Auto Scroll"),TypeConverter(typeof(OnOffConverter)),
 		BrowsableAttribute(true),ReadOnlyAttribute(false)]
 		public OnOff AutoScroll
 		{
@@ -598,7 +599,7 @@ namespace CALRODOR
 	{
 		private Type _enumType;
         
-		internal AppBarSizeConverter(Type type) : base(type) 
+		public AppBarSizeConverter(Type type) : base(type) 
 		{
 			_enumType = type;
 		}

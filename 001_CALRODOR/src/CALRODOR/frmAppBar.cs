@@ -2044,13 +2044,14 @@ namespace CALRODOR
 		}
 
 		/// <summary>
-		/// Acts only while hWnd is still a window.
+		/// The DWM thumbnail is always released; the image is dropped only while hWnd is still a
+		/// window.
 		/// </summary>
 		private void FreeThumb(ref ThumbInfo thumb)
 		{
+			Win32Api.DwmApi.FreeWindowThumbDWM(ref thumb.tPtr);
 			if (Win32Api.WinAPI.IsWindow(thumb.hWnd))
 			{
-				Win32Api.DwmApi.FreeWindowThumbDWM(ref thumb.tPtr);
 				thumb.Img = null;
 			}
 		}

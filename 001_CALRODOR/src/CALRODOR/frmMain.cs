@@ -1245,7 +1245,7 @@ namespace CALRODOR
                 case "D7":
                 case "D8":
                 case "D9":
-                    if ((LWin || RWin) && this.AppSettings.WinNumKey == OnOff.On)
+                    if ((LWin || RWin) && this.AppSettings.WinNumKey == OnOff.On && this.Arrangeable_Wnds != null)
                     {
                         // "D3" becomes index 2. "D0" becomes -1, which
                         // AppBarShowTabWindowAlignLeft treats as the desktop origin. Win+9 with
@@ -1972,6 +1972,7 @@ namespace CALRODOR
                         }
                         this.UpdateWndInfo();
                         this.Disable_CheckActiveWindowChanged = false;
+                        done = true;
                     }
                     else if (g_wm.ArrangeHaveClosedWindows(Wnd, this.Arrangeable_Wnds))
                     { // lets rearrange
@@ -1990,6 +1991,7 @@ namespace CALRODOR
                         }
                         this.UpdateWndInfo();
                         this.Disable_CheckActiveWindowChanged = false;
+                        done = true;
                     }
                     this.Disable_CheckActiveWindowChanged = false;
                 }

@@ -179,9 +179,13 @@ namespace CALRODOR {
             g_thumbsOn = false;
         }
         private void FreeThumb(ref ThumbInfo thumb) {
-            // The thumbnail is released only while its source window still exists.
+            // The DWM thumbnail belongs to this form and is released even when its source window
+            // is gone; the bitmap only while the source window still exists.
+            DwmApi.FreeWindowThumbDWM(ref thumb.tPtr);
             if (WinAPI.IsWindow(thumb.hWnd)) {
-                DwmApi.FreeWindowThumbDWM(ref thumb.tPtr);
+                if (thumb.Img != null) {
+                    thumb.Img.Dispose();
+                }
                 thumb.Img = null;
             }
         }
@@ -218,6 +222,7 @@ namespace CALRODOR {
             TopMost = true;
             Load += new EventHandler(frmSideBar_Load);
             Paint += new PaintEventHandler(frmSideBar_Paint);
+            MouseUp += new MouseEventHandler(frmSideBar_MouseUp);
             ResumeLayout(false);
         }
     }

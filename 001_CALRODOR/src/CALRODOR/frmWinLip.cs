@@ -55,7 +55,7 @@ namespace CALRODOR {
                     break;
                 case ActivateTabPositions.MiddleRight:
                     fLeft = (_frmAppBar.Width - Width) / 4;
-                    fLeft += _frmAppBar.Width / 2;
+                    fLeft += (_frmAppBar.Width - Width) / 2;
                     break;
                 case ActivateTabPositions.Right:
                     fLeft = (_frmAppBar.Width - Width) - 10;

@@ -94,15 +94,15 @@ namespace Win32Api
             // After receiving the return, decipher what it means and place it in the structure.
             short keyState = GetKeyState((int)key);
             // BitConverter follows machine byte order; on a little-endian machine index 1 holds
-            // the high byte, where GetKeyState reports "down", and index 0 the low byte, which
-            // carries the toggle bit.
+            // the high byte, where GetKeyState reports "down", and index 0 the low byte, whose
+            // lowest bit is the toggle bit (a key held down also sets its high bits).
             byte[] keyStateInfo = BitConverter.GetBytes(keyState);
 
             // Determine if the key is pressed
             bool isPressed = keyStateInfo[1] > 0;
 
             // Determine if the key is toggled    
-            bool isToggled = keyStateInfo[0] > 0;
+            bool isToggled = (keyStateInfo[0] & 1) > 0;
 
             // Return a new key state info instance WITH this information
 
