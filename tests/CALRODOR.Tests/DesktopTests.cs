@@ -294,6 +294,16 @@ namespace CALRODOR.Tests
             {
                 Desktop.Key("keyup super");
             }
+
+            // A start with auto-align off never fills the window list; Win+1 then does nothing.
+            SettingsGrid settings = desk.Ui(() => desk.Main.AppSettings);
+            desk.Ui(() => settings.AutoAlign = OnOff.Off);
+            desk.Ui(() => typeof(frmMain).GetField("Arrangeable_Wnds", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(desk.Main, null));
+            Desktop.Key("key super+1");
+            desk.Ui(() => settings.AutoAlign = OnOff.On);
+            Desktop.Key("key super");
+            Assert.True(Desktop.WaitFor(BarShowing), "the hot keys stopped after Win+1 with no window list");
+            HideBar();
         }
 
         /// <summary>
@@ -328,6 +338,17 @@ namespace CALRODOR.Tests
 
             ChooseFromTheBarsMenu(bar, "unExcludeFromAutoAlignToolStripMenuItem");
             Assert.True(Desktop.WaitFor(() => desk.Ui(() => desk.Arranged()).Any(w => w.hWnd == clock)), "the window did not come back into the row");
+
+            // A caption-and-class rule with topMost, as for the program's own message boxes,
+            // raises the window that it matches.
+            IntPtr logo = new WindowManager().GetWindowHandle("xlogo", false);
+            WinAPI.SendWindowToBack(logo);
+            var rules = new WindowManager();
+            rules.ExcludeWnds.Add(new WindowManager.WndExcludeInfo("xlogo", "XLogo", true));
+            rules.GetDesktopWindows();
+            IntPtr[] order = new WindowManager().GetDesktopWindows().Select(w => w.hWnd).ToArray();
+            WinAPI.MakeWindowTopMost(logo, false);
+            Assert.True(Array.IndexOf(order, logo) < Array.IndexOf(order, clock), "the matching window was not raised");
         }
 
         [Fact]

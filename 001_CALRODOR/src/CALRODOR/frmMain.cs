@@ -1972,7 +1972,6 @@ namespace CALRODOR
                         }
                         this.UpdateWndInfo();
                         this.Disable_CheckActiveWindowChanged = false;
-                        done = true;
                     }
                     else if (g_wm.ArrangeHaveClosedWindows(Wnd, this.Arrangeable_Wnds))
                     { // lets rearrange
@@ -1991,7 +1990,6 @@ namespace CALRODOR
                         }
                         this.UpdateWndInfo();
                         this.Disable_CheckActiveWindowChanged = false;
-                        done = true;
                     }
                     this.Disable_CheckActiveWindowChanged = false;
                 }
