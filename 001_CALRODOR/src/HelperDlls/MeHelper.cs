@@ -36,7 +36,7 @@ namespace HelperDlls
                     Process thisProc = Process.GetCurrentProcess();
                     string commandLine = mn + " " + thisProc.ProcessName + " @_Rename " + Path.GetFileName(AppExe) + " " + this.hasLicense + " " + this.LicenseKey;
 
-                    if (MeUtils.NeedsPermissionsFolder(ApplicationFolder))
+                    if (MeUtils.NeedsPermissionsFolder(""))
                     {
                         asAdmin = true;
                     }
