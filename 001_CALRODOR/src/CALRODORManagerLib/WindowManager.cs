@@ -647,10 +647,11 @@ namespace CALRODORManagerLib
                                             WindowExcluded.Invoke(this, cCaption, cClass);
                                         // The remaining windows are not positioned on this pass;
                                         // the whole arrange starts again from a fresh enumeration.
-                                        // A window the user keeps stays where it is.
                                         restartArrange = true;
                                         break;
                                     }
+                                    // A window the user keeps stays where it is, and the next
+                                    // window is positioned.
                                 }
                             }
                             SetWndLock(false);
