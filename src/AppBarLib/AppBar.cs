@@ -40,7 +40,7 @@ namespace AppBarLib
 		}
 
 		private const int WM_NCHITTEST = 0x0084;
-		private const int WM_MOUSELEAVE = 0x02A3;
+		internal const int WM_MOUSELEAVE = 0x02A3;
 
 		bool _OwnerDrawGlass;
 		public int HideSliderPixel;

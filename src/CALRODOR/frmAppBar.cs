@@ -1047,7 +1047,7 @@ namespace CALRODOR
 				case 0x201: //' WM_LBUTTONDOWN
 					viewPortMakeTop();
 					break;
-				case 0xF: //' WM_PAINT
+				case (int)Messages.WM_PAINT:
 					break;
 				case 0x14: //' WM_ERASEBKGND
 					break;
@@ -1239,8 +1239,8 @@ namespace CALRODOR
 				this.VDeskToScreen(ref ptThumbDelta);
 				Win32Api.RECT vWindRect = new Win32Api.RECT();
 				Win32Api.WinAPI.GetWindowRect(this.frmWndDrag_thumb.hWnd, ref vWindRect);
-				// SWP_NOZORDER | SWP_NOACTIVATE | SWP_SHOWWINDOW | SWP_NOOWNERZORDER | SWP_NOSENDCHANGING
-				Win32Api.WinAPI.SetWindowPos(this.frmWndDrag_thumb.hWnd, vWindRect.left + ptThumbDelta.X, vWindRect.top + ptThumbDelta.Y, vWindRect.width, vWindRect.height, 0x654u);
+				Win32Api.WinAPI.SetWindowPos(this.frmWndDrag_thumb.hWnd, vWindRect.left + ptThumbDelta.X, vWindRect.top + ptThumbDelta.Y, vWindRect.width, vWindRect.height,
+					(uint)(SetWindowPosFlags.SWP_NOZORDER | SetWindowPosFlags.SWP_NOACTIVATE | SetWindowPosFlags.SWP_SHOWWINDOW | SetWindowPosFlags.SWP_NOOWNERZORDER | SetWindowPosFlags.SWP_NOSENDCHANGING));
 				this.frmWndDrag_thumb = new ThumbInfo();
 				this.ShiftThumbs();
 				if (!this.DWMOn)

@@ -22,10 +22,10 @@ namespace CALRODOR
         /// The extents start at opposite sentinels so the first window in each min/max scan
         /// replaces them.
         /// </summary>
-        public int g_VDeskRightVirtual = -999999999;
-        public int g_VDeskLeftVirtual = 999999999;
-        public int g_VDeskLeft = 999999999;
-        public int g_VDeskRight = -999999999;
+        public int g_VDeskRightVirtual = g_MinInt;
+        public int g_VDeskLeftVirtual = g_MaxInt;
+        public int g_VDeskLeft = g_MaxInt;
+        public int g_VDeskRight = g_MinInt;
         private const string tipLip = "Move mouse over the tab to display Appbar.";
         /// <summary>
         /// Sentinels for the extent scans, well inside the int range.
@@ -828,8 +828,8 @@ namespace CALRODOR
             this.Width = 430;
             this.Height = 575;
             this.propOptions.Dock = DockStyle.Fill;
-            Win32Api.DwmApi.AeroAutoSubclass(this.Handle, 65534u, 0, new Win32Api.RECT(this.panelProp.Left, this.ClientSize.Width - this.panelProp.Right, this.panelProp.Top, this.ClientSize.Height - this.panelProp.Bottom));
-            Win32Api.DwmApi.AeroAutoSubclass(this.flpDebug.Handle, 65534u, 0, new Win32Api.RECT(this.panelProp.Left, this.ClientSize.Width - this.panelProp.Right, this.panelProp.Top, this.ClientSize.Height - this.panelProp.Bottom));
+            Win32Api.DwmApi.AeroAutoSubclass(this.Handle, DwmApi.ASC_SUBCLASS_ALL_CONTROLS, 0, new Win32Api.RECT(this.panelProp.Left, this.ClientSize.Width - this.panelProp.Right, this.panelProp.Top, this.ClientSize.Height - this.panelProp.Bottom));
+            Win32Api.DwmApi.AeroAutoSubclass(this.flpDebug.Handle, DwmApi.ASC_SUBCLASS_ALL_CONTROLS, 0, new Win32Api.RECT(this.panelProp.Left, this.ClientSize.Width - this.panelProp.Right, this.panelProp.Top, this.ClientSize.Height - this.panelProp.Bottom));
             if (hasLicense == true)
             {
                 lblReg.ForeColor = Color.Green;
@@ -2292,17 +2292,17 @@ namespace CALRODOR
                 bool InFrame = this.MouseInAppBarWindow(X, Y);
                 if (InFrame == true)
                 {
-                    g_frmAppBar.g_aBar.BarSlideSetMode(512);
+                    g_frmAppBar.g_aBar.BarSlideSetMode((int)Messages.WM_MOUSEMOVE);
                 }
                 else
                 {
                     if (g_frmAppBar.ScrollBarMouseBtnLeftPressed)
                     {
-                        g_frmAppBar.g_aBar.BarSlideSetMode(512);
+                        g_frmAppBar.g_aBar.BarSlideSetMode((int)Messages.WM_MOUSEMOVE);
                     }
                     else
                     {
-                        g_frmAppBar.g_aBar.BarSlideSetMode(675);
+                        g_frmAppBar.g_aBar.BarSlideSetMode(Appbar.WM_MOUSELEAVE);
                     }
                 }
             }

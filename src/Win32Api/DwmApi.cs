@@ -651,7 +651,7 @@ namespace Win32Api
                         // Both coordinates at int.MaxValue put the window outside any visible area
                         // before SetParent(0) makes it top-level.
                         WinAPI.MoveWindow(hWnd, int.MaxValue, int.MaxValue, (int)RC.width, (int)RC.height, bIsOutScreen);
-                        WinAPI.SetParent(hWnd, new IntPtr(0));
+                        WinAPI.SetParent(hWnd, IntPtr.Zero);
                         // windowRect is the parent's screen rectangle. It is filled only on this
                         // path and is used later to place the window back relative to the parent.
                         WinAPI.GetWindowRect(parentPtr, ref windowRect);
