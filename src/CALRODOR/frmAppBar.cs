@@ -34,7 +34,7 @@ namespace CALRODOR
 		public frmMain frmMain;
 		internal frmSplash frmSplash;
 
-		private nint ProgManWnd = IntPtr.Zero;
+		private IntPtr ProgManWnd = IntPtr.Zero;
 		private bool g_useThumbs = true;
 		private int g_dragDeltaX = -1;
 		private int g_dragDeltaY = -1;
@@ -70,7 +70,7 @@ namespace CALRODOR
 		/// Index into ThumbData of the rightmost thumbnail, or -1 when none is recorded.
 		/// </summary>
 		private int g_scrollMaxRightIndex = -1;
-		private nint g_WindwoClicked = IntPtr.Zero;
+		private IntPtr g_WindwoClicked = IntPtr.Zero;
 		/// <summary>
 		/// centerOnWindow is treated the same as normal by MoveWindowsFromPoint.
 		/// </summary>
@@ -89,8 +89,8 @@ namespace CALRODOR
 		{
 			public String wCaption;
 			public String wClass;
-			public nint tPtr;
-			public nint hWnd;
+			public IntPtr tPtr;
+			public IntPtr hWnd;
 			public Win32Api.RECT dfRect;    // destination full rectangle
 			public Win32Api.RECT dcRect;    // destination cap rectangle
 			public Win32Api.RECT sfRect;    // source full rectangle
@@ -955,7 +955,7 @@ namespace CALRODOR
 				this.inMouseUp = true;
 				if (e.Button == System.Windows.Forms.MouseButtons.Left)
 				{
-					if (g_WindwoClicked != 0)
+					if (g_WindwoClicked != IntPtr.Zero)
 					{
 						if (Win32Api.WinAPI.IsWindow(g_WindwoClicked))
 						{
@@ -1480,7 +1480,7 @@ namespace CALRODOR
 			this.menu_isProgMan = false;
 			this.menu_wndCaption = "";
 			this.menu_wndClass = "";
-			if (this.g_WindwoClicked != 0)
+			if (this.g_WindwoClicked != IntPtr.Zero)
 			{
 				this.menu_wndCaption = Win32Api.WinAPI.GetWindowText(g_WindwoClicked);
 				this.menu_wndClass = Win32Api.WinAPI.GetClassName(g_WindwoClicked);
@@ -1576,7 +1576,7 @@ namespace CALRODOR
 		/// </summary>
 		public void excludeFromAutoAlignToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{
-			if (this.g_WindwoClicked != 0)
+			if (this.g_WindwoClicked != IntPtr.Zero)
 			{
 				if (!menu_isProgMan)
 				{
@@ -1607,7 +1607,7 @@ namespace CALRODOR
 		}
 		public void unExcludeFromAutoAlignToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{
-			if (this.g_WindwoClicked != 0)
+			if (this.g_WindwoClicked != IntPtr.Zero)
 			{
 				if (!menu_isProgMan)
 				{
@@ -1966,10 +1966,10 @@ namespace CALRODOR
 				Win32Api.WinAPI.BringWindowToFront(this.ThumbData[vXP].hWnd);
 			}
 		}
-		private nint GetWindowClickedhWnd(int X, int Y)
+		private IntPtr GetWindowClickedhWnd(int X, int Y)
 		{
 			int vXP = this.GetThumbClicked(X, Y);
-			nint vhWnd = IntPtr.Zero;
+			IntPtr vhWnd = IntPtr.Zero;
 			if (vXP != -1)
 			{
 				vhWnd = this.ThumbData[vXP].hWnd;
@@ -2232,7 +2232,7 @@ namespace CALRODOR
 		/// Without DWM only: recaptures the cached bitmap for one window. The clipped source and
 		/// destination are built with the same clipping as DrawThumbs uses for scRect and dcRect.
 		/// </summary>
-		public void CacheRefreshThumb(nint hWnd, bool straightCapture)
+		public void CacheRefreshThumb(IntPtr hWnd, bool straightCapture)
 		{
 			if (!this.DWMOn)
 			{
