@@ -558,7 +558,7 @@ namespace CALRODOR
 			{
 				double vBarHeight = System.Windows.Forms.Screen.FromHandle(this.Handle).WorkingArea.Height;
 				double glassHeight = this.GlassHeight;
-				double retRatio = glassHeight / (double)vBarHeight;
+				double retRatio = glassHeight / vBarHeight;
 				return retRatio;
 			}
 		}
@@ -590,8 +590,8 @@ namespace CALRODOR
 				int retVal = this.PanelLeftMax, scrollValCurr = this.hscrollDesktop.Value, retVal2 = 0;
 				int vdSW = this.frmMain.g_ScreenWidth;
 				int panelWidth = this.frmWFrame.Width;
-				float wper = (float)(hscrollDesktop.Value / ((float)hscrollDesktop.Maximum - (float)hscrollDesktop.LargeChange));
-				retVal = (int)(retVal * (float)wper);
+				float wper = hscrollDesktop.Value / ((float)hscrollDesktop.Maximum - hscrollDesktop.LargeChange);
+				retVal = (int)(retVal * wper);
 				retVal2 = scrollValCurr - retVal;
 				return retVal2;
 			}
@@ -635,7 +635,7 @@ namespace CALRODOR
 				// A WinForms scroll bar only reaches Maximum - LargeChange + 1, so LargeChange is
 				// added back to let the scroll range cover the part of the virtual width that lies
 				// beyond one panel.
-				int retVal = (int)(vRectR.Width - this.PanelWidth + g_scrollLargeChange);
+				int retVal = vRectR.Width - this.PanelWidth + g_scrollLargeChange;
 				return retVal;
 			}
 		}
@@ -1790,7 +1790,7 @@ namespace CALRODOR
 		/// </summary>
 		public void VDeskToScreen(ref int X, ref int Y)
 		{
-			Double vRat = 1 / (Double)this.hRatio;
+			Double vRat = 1 / this.hRatio;
 			X = (int)(X * vRat);
 			Y = (int)(Y * vRat);
 		}
@@ -1813,7 +1813,7 @@ namespace CALRODOR
 		/// </summary>
 		public void ScreenToVDesk(ref int X, ref int Y)
 		{
-			Double vRat = (Double)this.hRatio;
+			Double vRat = this.hRatio;
 			X = (int)(X * vRat);
 			Y = (int)(Y * vRat);
 		}
@@ -2084,7 +2084,7 @@ namespace CALRODOR
 				double vHr, vHrBar, vWr;
 				double vRatioR = this.hRatio;
 				ThumbData = new ThumbInfo[vGrow];
-				int thumbShift = (int)(PanelThumbShift / (double)this.hRatio);
+				int thumbShift = (int)(PanelThumbShift / this.hRatio);
 				vHr = System.Windows.Forms.Screen.FromHandle(this.Handle).WorkingArea.Height;
 				vHrBar = (this.GlassWidth);
 				vWr = (vHrBar / vRatioR);
@@ -2238,11 +2238,11 @@ namespace CALRODOR
 			{
 				int vI = 0;
 				Double vHr, vHrBar, vWr, vSRnc_x = 0.0F, vSRnc_y = 0.0F, vRR_x = 0.0F, vRR_y = 0.0F, vBR_x = 0.0F, vBR_y = 0.0F;
-				Double vRatioR = (Double)this.hRatio;
+				Double vRatioR = this.hRatio;
 				Win32Api.RECT vNRect = new Win32Api.RECT();
 				Win32Api.WinAPI.GetWindowRect(hWnd, ref vNRect);
 				Win32Api.RECT vNsfRect, vNdfRect;
-				int thumbShift = (int)(PanelThumbShift / (double)this.hRatio);
+				int thumbShift = (int)(PanelThumbShift / this.hRatio);
 				vHr = System.Windows.Forms.Screen.FromHandle(this.Handle).WorkingArea.Height;
 				vHrBar = (this.GlassWidth);
 				vWr = (vHrBar / vRatioR);
@@ -2305,7 +2305,7 @@ namespace CALRODOR
 				int vDWleft = 0;
 				double vHr, vHrBar, vWr;
 				double vRatioR = this.hRatio;
-				int thumbShift = (int)(PanelThumbShift / (double)this.hRatio);
+				int thumbShift = (int)(PanelThumbShift / this.hRatio);
 				vHr = System.Windows.Forms.Screen.FromHandle(this.Handle).WorkingArea.Height;
 				vHrBar = (this.GlassWidth);
 				vWr = (vHrBar / vRatioR);

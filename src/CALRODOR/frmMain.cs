@@ -1644,7 +1644,7 @@ namespace CALRODOR
                     g_VDeskRight = g_MinInt;
                     g_VDeskLeftVirtual = g_MaxInt;
                     g_VDeskRightVirtual = g_MinInt;
-                    int windowCount = (int)wndArray.GetLength(0);
+                    int windowCount = wndArray.GetLength(0);
                     if (windowCount > 0)
                     {
                         for (int i = 0; i < windowCount; i++)

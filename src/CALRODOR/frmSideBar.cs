@@ -125,13 +125,13 @@ namespace CALRODOR {
             ThumbData[thumb].hWnd = g_wm.GetProgmanWindowHandle();
             double top, left, bottom, right, t, b, l, r;
             Rectangle rect = WinAPI.GetWindowRect(ThumbData[thumb].hWnd);
-            top = (double)rect.Top;
+            top = rect.Top;
             t = (screenMult * top) + g_frameBorderTop;
-            bottom = (double)rect.Bottom;
+            bottom = rect.Bottom;
             b = (screenMult * bottom) + g_frameBorderTop;
-            left = (double)rect.Left;
+            left = rect.Left;
             l = (screenMult * left) + g_frameBorderLeft;
-            right = (double)rect.Right;
+            right = rect.Right;
             r = (screenMult * right) + g_frameBorderLeft;
             // scRect is the whole source window placed at the origin. dcRect is its scaled place
             // inside the bar, offset by the frame borders.

@@ -288,7 +288,7 @@ namespace CALRODORManagerLib
         }
         public void ShiftWindowsKeyDown(KeyEventArgs e)
         {
-            string k = ((string)(e.KeyData.ToString()));
+            string k = e.KeyData.ToString();
             if (k == c_moveKey01)
             {
                 g_moveKey01 = true;
@@ -316,7 +316,7 @@ namespace CALRODORManagerLib
         {
             numticks = 0;
 
-            string k = ((string)(e.KeyData.ToString()));
+            string k = e.KeyData.ToString();
             if (k == c_moveKey01)
             {
                 g_moveKey01 = false;
@@ -1463,7 +1463,7 @@ namespace CALRODORManagerLib
             int WindowsCount = Wnds.GetLength(0);
             for (int i = 0; i < WindowsCount; i++)
             {
-                if (((IntPtr)Win32Api.WinAPI.GetParent(Wnds[i])) == IntPtr.Zero)
+                if (Win32Api.WinAPI.GetParent(Wnds[i]) == IntPtr.Zero)
                 {
                     Rectangle r = Win32Api.WinAPI.GetWindowRect(Wnds[i]);
                     if ((r.Left == pr.Left) && (r.Top == pr.Top) && (r.Bottom == pr.Bottom) && (r.Right == pr.Right))
@@ -1531,7 +1531,7 @@ namespace CALRODORManagerLib
         {
             IntPtr hwndTry;
             IntPtr hwndWalk = Win32Api.WinAPI.GetAncestor(hwnd, GA_ROOTOWNER);
-            while ((IntPtr)(hwndTry = Win32Api.WinAPI.GetLastActivePopup(hwndWalk)) != hwndWalk)
+            while ((hwndTry = Win32Api.WinAPI.GetLastActivePopup(hwndWalk)) != hwndWalk)
             {
                 if (Win32Api.WinAPI.IsWindowVisible(hwndTry)) break;
                 hwndWalk = hwndTry;

@@ -221,7 +221,7 @@ namespace Win32Api
             if (DwmIsCompositionEnabled())
             {
                 DwmApi.DWM_BLURBEHIND blurBehind = new DwmApi.DWM_BLURBEHIND();
-                blurBehind.dwFlags = (uint)(DwmApi.DWM_BLURBEHIND.DWM_BB_ENABLE | DwmApi.DWM_BLURBEHIND.DWM_BB_BLURREGION);
+                blurBehind.dwFlags = DwmApi.DWM_BLURBEHIND.DWM_BB_ENABLE | DwmApi.DWM_BLURBEHIND.DWM_BB_BLURREGION;
                 blurBehind.fEnable = false;
                 blurBehind.hRegionBlur = IntPtr.Zero;
                 DwmApi.DwmEnableBlurBehindWindow(frm.Handle, blurBehind);
@@ -622,7 +622,7 @@ namespace Win32Api
             // nearly transparent until it is back in place.
             if (!straightCapture)
             {
-                oldExtendedStyle = (int)WinAPI.GetWindowLong(hWnd, (int)WindowLongFlags.GWL_EXSTYLE); // Store old window style
+                oldExtendedStyle = WinAPI.GetWindowLong(hWnd, (int)WindowLongFlags.GWL_EXSTYLE); // Store old window style
                 // The OR keeps every existing extended style bit, and oldExtendedStyle holds the
                 // value written back after the capture.
                 WinAPI.SetWindowLong(hWnd, (int)WindowLongFlags.GWL_EXSTYLE, (int)(oldExtendedStyle | (uint)WindowExStyles.WS_EX_LAYERED)); // Create new window style from old
@@ -630,7 +630,7 @@ namespace Win32Api
                 WinAPI.SetLayeredWindowAttributes(hWnd, 0, 1, 2); // Make window invisible
 
                 //--------------------------------
-                WinAPI.SetWindowPos(hWnd,(int)RC.left, (int)RC.top, (int)RC.width, (int)RC.height, (uint)(SetWindowPosFlags.SWP_NOSIZE | SetWindowPosFlags.SWP_NOZORDER
+                WinAPI.SetWindowPos(hWnd,RC.left, RC.top, RC.width, RC.height, (uint)(SetWindowPosFlags.SWP_NOSIZE | SetWindowPosFlags.SWP_NOZORDER
                     | SetWindowPosFlags.SWP_NOREDRAW | SetWindowPosFlags.SWP_NOACTIVATE | SetWindowPosFlags.SWP_SHOWWINDOW
                     | SetWindowPosFlags.SWP_NOOWNERZORDER | SetWindowPosFlags.SWP_NOSENDCHANGING));
                 WinAPI.SendMessage(hWnd, (uint)Messages.WM_PAINT, 0, 0);	// Send a paint message, because we make it invisible. We don't paint when invisible!
@@ -650,7 +650,7 @@ namespace Win32Api
                         bIsOutScreen = true;
                         // Both coordinates at int.MaxValue put the window outside any visible area
                         // before SetParent(0) makes it top-level.
-                        WinAPI.MoveWindow(hWnd, int.MaxValue, int.MaxValue, (int)RC.width, (int)RC.height, bIsOutScreen);
+                        WinAPI.MoveWindow(hWnd, int.MaxValue, int.MaxValue, RC.width, RC.height, bIsOutScreen);
                         WinAPI.SetParent(hWnd, IntPtr.Zero);
                         // windowRect is the parent's screen rectangle. It is filled only on this
                         // path and is used later to place the window back relative to the parent.
@@ -704,25 +704,25 @@ namespace Win32Api
                     // The window's screen position becomes an offset from the parent's outer
                     // rectangle, less the 3D border for a sizing frame. For example, parent at
                     // (100,50) and window at (130,90) give (30,40), and with a 2x2 border (28,38).
-                    int left = (int)wi.rcWindow.left - (int)windowRect.left;
-                    int top = (int)wi.rcWindow.top - (int)windowRect.top;
+                    int left = wi.rcWindow.left - windowRect.left;
+                    int top = wi.rcWindow.top - windowRect.top;
                     if ((wi.dwStyle & (uint)WindowStyles.WS_THICKFRAME) == (uint)WindowStyles.WS_THICKFRAME)
                     {
                         left -= System.Windows.Forms.SystemInformation.Border3DSize.Width;
                         top -= System.Windows.Forms.SystemInformation.Border3DSize.Height;
                     }
-                    WinAPI.MoveWindow(hWnd, left, top, (int)RC.width, (int)RC.height, true);
+                    WinAPI.MoveWindow(hWnd, left, top, RC.width, RC.height, true);
                 }
                 // thumbRect was read before anything changed, in screen coordinates; a child window
                 // takes its parent's client coordinates. SWP_NOSIZE means only its left and top apply.
                 POINT origin = new POINT(thumbRect.left, thumbRect.top);
                 WinAPI.ScreenToClient(WinAPI.GetAncestor(hWnd, 1), ref origin);
-                WinAPI.SetWindowPos(hWnd, origin.X, origin.Y, (int)thumbRect.width, (int)thumbRect.height,
+                WinAPI.SetWindowPos(hWnd, origin.X, origin.Y, thumbRect.width, thumbRect.height,
                     (uint)(SetWindowPosFlags.SWP_NOSIZE | SetWindowPosFlags.SWP_NOZORDER | SetWindowPosFlags.SWP_NOREDRAW | SetWindowPosFlags.SWP_NOACTIVATE
                     | SetWindowPosFlags.SWP_SHOWWINDOW | SetWindowPosFlags.SWP_NOOWNERZORDER | SetWindowPosFlags.SWP_NOSENDCHANGING));
                 // Writing the old style back also drops WS_EX_LAYERED unless the window had it
                 // before.
-                WinAPI.SetWindowLong(hWnd, (int)WindowLongFlags.GWL_EXSTYLE, (int)oldExtendedStyle);
+                WinAPI.SetWindowLong(hWnd, (int)WindowLongFlags.GWL_EXSTYLE, oldExtendedStyle);
             }
             return bitmapRC;
         }

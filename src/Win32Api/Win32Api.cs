@@ -240,7 +240,7 @@ namespace Win32Api
         public static void Milliseconds(int miliseconds)
         {
             // determine how many loops neccesary; 1 loop equals 15 ms
-            int loops = (int)(miliseconds / 15);
+            int loops = miliseconds / 15;
 
             // process the event queue
             // sleep every 15 miliseconds to emulate wm_timer_ticks
