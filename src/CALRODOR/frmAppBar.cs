@@ -558,8 +558,7 @@ namespace CALRODOR
 			{
 				double vBarHeight = System.Windows.Forms.Screen.FromHandle(this.Handle).WorkingArea.Height;
 				double glassHeight = this.GlassHeight;
-				double retRatio = glassHeight / vBarHeight;
-				return retRatio;
+				return glassHeight / vBarHeight;
 			}
 		}
 		public double GlassHeight
@@ -604,27 +603,21 @@ namespace CALRODOR
 			get
 			{
 				System.Drawing.Rectangle vRectR = this.ThumbDesktopVirtualRect;
-				System.Drawing.Rectangle rRectR = this.ThumbDesktopRealRect;
-				int retVal = vRectR.Right - this.PanelWidth;
-				return retVal;
+				return vRectR.Right - this.PanelWidth;
 			}
 		}
 		public int PanelWidth
 		{
 			get
 			{
-				System.Drawing.Rectangle rRectR = this.ThumbDesktopRealRect;
-				int retVal = (rRectR.Width);
-				return retVal;
+				return this.ThumbDesktopRealRect.Width;
 			}
 		}
 		public int PanelHeight
 		{
 			get
 			{
-				System.Drawing.Rectangle rRectR = this.ThumbDesktopRealRect;
-				int retVal = ((rRectR.Height) + (this.g_aBar.BorderSize * 2));
-				return retVal;
+				return this.ThumbDesktopRealRect.Height + this.g_aBar.BorderSize * 2;
 			}
 		}
 		public int PanelScrollMax
@@ -635,8 +628,7 @@ namespace CALRODOR
 				// A WinForms scroll bar only reaches Maximum - LargeChange + 1, so LargeChange is
 				// added back to let the scroll range cover the part of the virtual width that lies
 				// beyond one panel.
-				int retVal = vRectR.Width - this.PanelWidth + g_scrollLargeChange;
-				return retVal;
+				return vRectR.Width - this.PanelWidth + g_scrollLargeChange;
 			}
 		}
 		/// <summary>

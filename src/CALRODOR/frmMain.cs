@@ -198,8 +198,7 @@ namespace CALRODOR
         private static IntPtr PrevInstancehWnd()
         {
             WindowManager wm = new WindowManager();
-            IntPtr hWndPrevInstace = wm.GetWindowHandle(g_CALRODORSingleInstanceCaption, false);
-            return hWndPrevInstace;
+            return wm.GetWindowHandle(g_CALRODORSingleInstanceCaption, false);
         }
 
         #endregion Winmain()
@@ -1879,7 +1878,6 @@ namespace CALRODOR
 
         private void ArrangeWindowMaximize(int index, ref Win32Api.WinAPI.WINDOWPLACEMENT wp)
         {
-            int g_ScreenWidth = this.g_ScreenWidth;
             // The width is saved only from the normal state. Otherwise a second maximize would
             // overwrite it with the screen width.
             if (Arrangeable_Wnds[index].WindowState == 1)

@@ -111,8 +111,7 @@ namespace CALRODOR
 			catch
 			{
 			}
-			MouseEventArgs result = new MouseEventArgs(e.Button, e.Clicks, point.X, point.Y, e.Delta);
-			return result;
+			return new MouseEventArgs(e.Button, e.Clicks, point.X, point.Y, e.Delta);
 		}
 
 		private void picScroll_MouseDown(object sender, MouseEventArgs e)

@@ -182,8 +182,7 @@ namespace Win32Api
             uint colColor;
             bool isOpaqueBlend = false;
             DwmGetColorizationColor(out colColor, out isOpaqueBlend);
-            Color classicColor = Color.FromArgb((int)colColor);
-            return classicColor; 
+            return Color.FromArgb((int)colColor);
         }
 
         /// <summary>
@@ -304,7 +303,7 @@ namespace Win32Api
         public static IntPtr DrawWindowThumbDWM( IntPtr sourceWindow, IntPtr destWindow, RECT DrawRC, RECT SrcRC)
         {
             IntPtr ThumbPtr = IntPtr.Zero;
-                 return DrawWindowThumbDWM(ref ThumbPtr, sourceWindow, destWindow, DrawRC, SrcRC); ;
+                 return DrawWindowThumbDWM(ref ThumbPtr, sourceWindow, destWindow, DrawRC, SrcRC);
         }
         /// <summary>
         /// Registration happens only while ThumbPtr is zero, so later calls with the same variable
@@ -371,9 +370,7 @@ namespace Win32Api
         }
         public static Image GetWindowBmp(IntPtr sourceWindow, RECT DrawRC, RECT SrcRC, bool straightCapture)
         {
-            Image img;
-            img = WindowSnap(sourceWindow, DrawRC, SrcRC, straightCapture); 
-            return img;
+            return WindowSnap(sourceWindow, DrawRC, SrcRC, straightCapture);
         }
         public static Image GetWindowBmp(IntPtr sourceWindow, RECT DrawRC)
         {
