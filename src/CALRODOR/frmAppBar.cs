@@ -120,7 +120,7 @@ namespace CALRODOR
 		private System.Windows.Forms.ToolStripMenuItem mediumToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem largeToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem largestToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem2;
+		private System.Windows.Forms.ToolStripMenuItem dockPositionToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem topToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem bottomToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem activationTabPositionToolStripMenuItem;
@@ -173,7 +173,7 @@ namespace CALRODOR
 			this.mediumToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.largeToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.largestToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
+			this.dockPositionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.topToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.bottomToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.activationTabPositionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -222,7 +222,7 @@ namespace CALRODOR
 			this.unExcludeFromAutoAlignToolStripMenuItem,
 			this.excludetoolStripSeparator,
 			this.appbarSizeToolStripMenuItem,
-			this.toolStripMenuItem2,
+			this.dockPositionToolStripMenuItem,
 			this.activationTabPositionToolStripMenuItem,
 			this.toolStripSeparator3,
 			this.autoAlignStripMenuItem,
@@ -326,14 +326,14 @@ namespace CALRODOR
 			this.largestToolStripMenuItem.Text = "Largest";
 			this.largestToolStripMenuItem.Click += new System.EventHandler(this.largestToolStripMenuItem_Click);
 			// 
-			// toolStripMenuItem2
+			// dockPositionToolStripMenuItem
 			// 
-			this.toolStripMenuItem2.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+			this.dockPositionToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 			this.topToolStripMenuItem,
 			this.bottomToolStripMenuItem});
-			this.toolStripMenuItem2.Name = "toolStripMenuItem2";
-			this.toolStripMenuItem2.Size = new Size(203, 22);
-			this.toolStripMenuItem2.Text = "Appbar Dock Postion";
+			this.dockPositionToolStripMenuItem.Name = "dockPositionToolStripMenuItem";
+			this.dockPositionToolStripMenuItem.Size = new Size(203, 22);
+			this.dockPositionToolStripMenuItem.Text = "Appbar Dock Postion";
 			// 
 			// topToolStripMenuItem
 			// 

@@ -115,11 +115,11 @@ namespace CALRODOR {
             ThumbData = new ThumbInfo[lastThumb + 1];
             /* proportionate to screen */
 
-            double g_sBorderTop = System.Windows.Forms.Screen.FromHandle(Handle).Bounds.Width;
-            double g_appWidth = g_aBar.ClientWidth - (g_frameBorderLeft + g_frameBorderRight);
+            double screenWidth = System.Windows.Forms.Screen.FromHandle(Handle).Bounds.Width;
+            double appWidth = g_aBar.ClientWidth - (g_frameBorderLeft + g_frameBorderRight);
             // Scale from screen to bar, for example (200 - 12) / 1920 ≈ 0.098. A window edge at x
             // = 960 then lands at 6 + 94 = 100.
-            double screenMult = g_appWidth / g_sBorderTop;
+            double screenMult = appWidth / screenWidth;
 
             //prog man
             ThumbData[thumb].hWnd = g_wm.GetProgmanWindowHandle();

@@ -44,7 +44,7 @@ namespace CALRODOR
             this.mediumToolStripMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
             this.largeToolStripMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
             this.largestToolStripMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem2 = new global::System.Windows.Forms.ToolStripMenuItem();
+            this.dockPositionToolStripMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
             this.topToolStripMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
             this.bottomToolStripMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
             this.activationTabPositionToolStripMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
@@ -54,7 +54,7 @@ namespace CALRODOR
             this.middleRightToolStripMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
             this.rightToolStripMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator3 = new global::System.Windows.Forms.ToolStripSeparator();
-            this.autoAlignStripMenuItem1 = new global::System.Windows.Forms.ToolStripMenuItem();
+            this.autoAlignStripMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
             this.autoScrollToolStripMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
             this.toolTipToolStripMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator4 = new global::System.Windows.Forms.ToolStripSeparator();
@@ -78,10 +78,10 @@ namespace CALRODOR
             this.unExcludeFromAutoAlignToolStripMenuItem,
             this.toolStripSeparator2,
             this.appbarSizeToolStripMenuItem,
-            this.toolStripMenuItem2,
+            this.dockPositionToolStripMenuItem,
             this.activationTabPositionToolStripMenuItem,
             this.toolStripSeparator3,
-            this.autoAlignStripMenuItem1,
+            this.autoAlignStripMenuItem,
             this.autoScrollToolStripMenuItem,
             this.toolTipToolStripMenuItem,
             this.toolStripSeparator4,
@@ -182,14 +182,14 @@ namespace CALRODOR
             this.largestToolStripMenuItem.Text = "Largest";
             this.largestToolStripMenuItem.Click += new global::System.EventHandler(this.largestToolStripMenuItem_Click);
             // 
-            // toolStripMenuItem2
+            // dockPositionToolStripMenuItem
             // 
-            this.toolStripMenuItem2.DropDownItems.AddRange(new global::System.Windows.Forms.ToolStripItem[] {
+            this.dockPositionToolStripMenuItem.DropDownItems.AddRange(new global::System.Windows.Forms.ToolStripItem[] {
             this.topToolStripMenuItem,
             this.bottomToolStripMenuItem});
-            this.toolStripMenuItem2.Name = "toolStripMenuItem2";
-            this.toolStripMenuItem2.Size = new global::System.Drawing.Size(203, 22);
-            this.toolStripMenuItem2.Text = "Appbar Dock Postion";
+            this.dockPositionToolStripMenuItem.Name = "dockPositionToolStripMenuItem";
+            this.dockPositionToolStripMenuItem.Size = new global::System.Drawing.Size(203, 22);
+            this.dockPositionToolStripMenuItem.Text = "Appbar Dock Postion";
             // 
             // topToolStripMenuItem
             // 
@@ -257,12 +257,12 @@ namespace CALRODOR
             this.toolStripSeparator3.Name = "toolStripSeparator3";
             this.toolStripSeparator3.Size = new global::System.Drawing.Size(200, 6);
             // 
-            // autoAlignStripMenuItem1
+            // autoAlignStripMenuItem
             // 
-            this.autoAlignStripMenuItem1.Name = "autoAlignStripMenuItem1";
-            this.autoAlignStripMenuItem1.Size = new global::System.Drawing.Size(203, 22);
-            this.autoAlignStripMenuItem1.Text = "Auto Align";
-            this.autoAlignStripMenuItem1.Click += new global::System.EventHandler(this.autoAlignStripMenuItem_Click);
+            this.autoAlignStripMenuItem.Name = "autoAlignStripMenuItem";
+            this.autoAlignStripMenuItem.Size = new global::System.Drawing.Size(203, 22);
+            this.autoAlignStripMenuItem.Text = "Auto Align";
+            this.autoAlignStripMenuItem.Click += new global::System.EventHandler(this.autoAlignStripMenuItem_Click);
             // 
             // autoScrollToolStripMenuItem
             // 
@@ -383,7 +383,7 @@ namespace CALRODOR
         private global::System.Windows.Forms.ToolStripMenuItem mediumToolStripMenuItem;
         private global::System.Windows.Forms.ToolStripMenuItem largeToolStripMenuItem;
         private global::System.Windows.Forms.ToolStripMenuItem largestToolStripMenuItem;
-        private global::System.Windows.Forms.ToolStripMenuItem toolStripMenuItem2;
+        private global::System.Windows.Forms.ToolStripMenuItem dockPositionToolStripMenuItem;
         private global::System.Windows.Forms.ToolStripMenuItem topToolStripMenuItem;
         private global::System.Windows.Forms.ToolStripMenuItem bottomToolStripMenuItem;
         private global::System.Windows.Forms.ToolStripMenuItem activationTabPositionToolStripMenuItem;
@@ -399,7 +399,7 @@ namespace CALRODOR
         private global::System.Windows.Forms.ToolStripMenuItem optoinsToolStripMenuItem;
         private global::System.Windows.Forms.ToolStripSeparator aboutStripSeparator;
         private global::System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;
-        private global::System.Windows.Forms.ToolStripMenuItem autoAlignStripMenuItem1;
+        private global::System.Windows.Forms.ToolStripMenuItem autoAlignStripMenuItem;
         private global::System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
         private global::System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
         private global::System.Windows.Forms.ToolStripMenuItem viewHelpToolStripMenuItem;

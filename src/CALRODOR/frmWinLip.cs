@@ -5,8 +5,8 @@ using System.Drawing.Drawing2D;
 
 namespace CALRODOR {
     /// <summary>
-    /// Translucent tab at the screen edge. Moving the mouse over it asks the app bar to slide into
-    /// compactLeft mode, which is how the bar is opened from the tab.
+    /// Translucent tab at the screen edge. Moving the mouse over it asks the app bar to slide in,
+    /// which is how the bar is opened from the tab.
     /// </summary>
     internal class frmWinLip : Form {
         private frmAppBar _frmAppBar;
@@ -25,7 +25,7 @@ namespace CALRODOR {
         }
         /// <summary>
         /// Default processing runs first, then the app bar sees the same message. g_aBar stays null
-        /// until the side bar has loaded, hence the check.
+        /// until the app bar form has loaded, hence the check.
         /// </summary>
         protected override void WndProc(ref Message msg) {
             bool handled = false;

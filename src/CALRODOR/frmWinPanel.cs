@@ -54,9 +54,9 @@ namespace CALRODOR
 
 		internal frmWinPanel(frmAppBar abar)
 		{
-			base.MouseDown += new MouseEventHandler(this.frmWinFrame_MouseDown);
-			base.MouseMove += new MouseEventHandler(this.frmWinFrame_MouseMove);
-			base.MouseUp += new MouseEventHandler(this.frmWinFrame_MouseUp);
+			base.MouseDown += new MouseEventHandler(this.frmWinPanel_MouseDown);
+			base.MouseMove += new MouseEventHandler(this.frmWinPanel_MouseMove);
+			base.MouseUp += new MouseEventHandler(this.frmWinPanel_MouseUp);
 			this.InitializeComponent();
 			this._frmAppBar = abar;
 			// This value is copied once here and does not follow later changes to BorderSize.
@@ -78,19 +78,19 @@ namespace CALRODOR
 				this.toolTipMain.SetToolTip(this, " Press Windows + Arrow keys to switch between applications       ");
 			}
 		}
-		private void frmWinFrame_MouseDown(object sender, MouseEventArgs e)
+		private void frmWinPanel_MouseDown(object sender, MouseEventArgs e)
 		{
 			// Panel mouse events are passed on in the bar's coordinates, so the bar handles them
 			// as its own.
 			this._frmAppBar.frmAppBar_MouseDown(sender, this.FrameMouseTranslate(base.Handle, e));
 		}
 
-		private void frmWinFrame_MouseMove(object sender, MouseEventArgs e)
+		private void frmWinPanel_MouseMove(object sender, MouseEventArgs e)
 		{
 			this._frmAppBar.frmAppBar_MouseMove(sender, this.FrameMouseTranslate(base.Handle, e));
 		}
 
-		private void frmWinFrame_MouseUp(object sender, MouseEventArgs e)
+		private void frmWinPanel_MouseUp(object sender, MouseEventArgs e)
 		{
 			this._frmAppBar.frmAppBar_MouseUp(sender, this.FrameMouseTranslate(base.Handle, e));
 		}

@@ -637,10 +637,10 @@ namespace CALRODORManagerLib
                                 {
                                     string cCaption = Win32Api.WinAPI.GetWindowText(Wnds[i].hWnd);
                                     string cClass = Win32Api.WinAPI.GetClassName(Wnds[i].hWnd);
-                                    DialogResult wWantToExclude2 = MessageBox.Show(
+                                    DialogResult wWantToExclude = MessageBox.Show(
                                         "The window [" + cCaption + "] is having problems with the Auto-Align feature. Would you like to exclude it from auto align?",
                                         "CALRODOR Desktop 1.00", MessageBoxButtons.YesNo, MessageBoxIcon.Information);
-                                    if (wWantToExclude2 == DialogResult.Yes)
+                                    if (wWantToExclude == DialogResult.Yes)
                                     {
                                         ExcludeFromArrangeWindowAdd(cCaption, cClass, false);
                                         if (WindowExcluded != null)

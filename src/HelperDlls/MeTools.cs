@@ -29,8 +29,8 @@ namespace HelperDlls
             // Find this executables own version
             //
             string AssyVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
-            Assembly AssyMappingPortal = Assembly.GetExecutingAssembly();
-            FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(AssyMappingPortal.Location);
+            Assembly thisAssembly = Assembly.GetExecutingAssembly();
+            FileVersionInfo fileVersionInfo = FileVersionInfo.GetVersionInfo(thisAssembly.Location);
             string productVersion = fileVersionInfo.ProductVersion;
 
             return AssyVersion;
