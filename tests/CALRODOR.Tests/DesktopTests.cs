@@ -12,23 +12,23 @@ using Xunit;
 namespace CALRODOR.Tests
 {
     /// <summary>
-    /// The jobs run through the one program that Desktop starts, grouped by part below.
+    /// Everything runs through the one program that Desktop starts, grouped by part below.
     /// </summary>
     [Collection("2 Desktop")]
-    public partial class DesktopJobs
+    public partial class DesktopTests
     {
         private readonly Desktop desk;
 
-        public DesktopJobs(Desktop desk)
+        public DesktopTests(Desktop desk)
         {
             this.desk = desk;
         }
     }
 
     /// <summary>
-    /// Jobs 1, 3, 4 and 13: one copy only, the settings window, the tray, load on start.
+    /// One copy only, the settings window, the tray, load on start.
     /// </summary>
-    public partial class DesktopJobs
+    public partial class DesktopTests
     {
 
         [Fact]
@@ -117,9 +117,9 @@ namespace CALRODOR.Tests
     }
 
     /// <summary>
-    /// Jobs 5 to 7 and 10: the app bar, the arranged strip, scrolling it, dragging a thumbnail.
+    /// The app bar, the arranged strip, scrolling it, dragging a thumbnail.
     /// </summary>
-    public partial class DesktopJobs
+    public partial class DesktopTests
     {
 
         private WindowManager.WndInfo[] Arranged()
@@ -264,9 +264,9 @@ namespace CALRODOR.Tests
     }
 
     /// <summary>
-    /// Jobs 8, 9, 11 and 12: hot keys, the bar's menu, display changes, exit.
+    /// Hot keys, the bar's menu, display changes, exit.
     /// </summary>
-    public partial class DesktopJobs
+    public partial class DesktopTests
     {
 
         [Fact]

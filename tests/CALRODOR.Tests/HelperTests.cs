@@ -10,7 +10,7 @@ using Xunit;
 namespace CALRODOR.Tests
 {
     /// <summary>
-    /// Jobs 14 to 16: the updater, the pending update files and the tools plug-in, with the
+    /// The updater, the pending update files and the tools plug-in, with the
     /// stand-ins of stubs/ (update server, upd001, mehelper.exe, metools.dll) built into bin/.
     /// </summary>
     [Collection("1 Program starts")]

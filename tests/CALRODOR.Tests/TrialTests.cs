@@ -9,7 +9,7 @@ using Xunit;
 namespace CALRODOR.Tests
 {
     /// <summary>
-    /// Job 2: the trial store behind the splash, kept in two encrypted files; here in a folder of
+    /// The trial store behind the splash, kept in two encrypted files; here in a folder of
     /// the test's own so the running program's store is not touched.
     /// </summary>
     public class TrialStoreTests : IDisposable
@@ -79,9 +79,9 @@ namespace CALRODOR.Tests
     }
 
     /// <summary>
-    /// Job 2 in the running program: the splash.
+    /// The trial in the running program: the splash.
     /// </summary>
-    public partial class DesktopJobs
+    public partial class DesktopTests
     {
         [Fact]
         public void TheRunningTrialCountsThirtyDaysAndRefusesATypedWrongKey()
